@@ -110,7 +110,7 @@ public class ChallengeGameScreen : UIScreen
         AudioListener.volume = UIProgressBar.current.value;
     }
 
-    void LevelFailed()
+    void ChallengeFailed()
     {
         UISystem.Instance.SwitchToScreen(3, false);
     }

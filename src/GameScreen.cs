@@ -73,6 +73,14 @@ public class GameScreen : UIScreen
 
     }
 
+    protected override void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            OnPauseBtn();
+        }
+    }
+
     public void OnPauseBtn()
     {
         UISystem.Instance.SwitchToScreen(1, false);

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Vectrosity;
 
 /// <summary>
 /// Swaps NGUI reference atlases and fonts for SD, HD or UHD variants chosen by screen width, so

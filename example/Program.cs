@@ -1,0 +1,157 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The game's start: sets the device, loads "MainMenu" and reads commands from standard input,
+/// one a line, echoing each and printing what the game prints.
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--gyro") SystemInfo.supportsGyroscope = true;
+            else if (args[i] == "--screen" && i + 1 < args.Length)
+            {
+                string[] size = args[++i].Split('x');
+                UnityEngine.Screen.width = int.Parse(size[0]);
+                UnityEngine.Screen.height = int.Parse(size[1]);
+            }
+        }
+        Boot();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Console.WriteLine("> " + line);
+            if (!Execute(line)) break;
+        }
+        return 0;
+    }
+
+    /// <summary>Registers the scenes and loads the first one, as the player does at launch.</summary>
+    public static void Boot()
+    {
+        EngineHost.SceneBuilder = Scenes.Build;
+        Application.LoadLevel("MainMenu");
+        EngineHost.Run(1f);
+    }
+
+    /// <summary>Runs one command; false once the game has quit.</summary>
+    public static bool Execute(string line)
+    {
+        string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return true;
+        try
+        {
+            switch (w[0])
+            {
+                case "wait": EngineHost.Run(Number(w[1])); break;
+                case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); EngineHost.Frame(); break;
+                case "click": Click(w[1]); EngineHost.Frame(); break;
+                case "press": Scenes.Holds[w[1]].down(); EngineHost.Frame(); break;
+                case "release": Scenes.Holds[w[1]].up(); EngineHost.Frame(); break;
+                case "set": Find(w[1]).GetComponent<Slider>().value = Number(w[2]); EngineHost.Frame(); break;
+                case "call": Call(w[1], w[2], w.Skip(3).ToArray()); EngineHost.Frame(); break;
+                case "touch": Touch(new Vector2(Number(w[1]), Number(w[2])), "OnPress", true); break;
+                case "drag": Touch(new Vector2(Number(w[1]), Number(w[2])), "OnDrag", null); break;
+                case "untouch": Touch(Vector2.zero, "OnPress", false); break;
+                case "show": Show(); break;
+                case "quit": Application.Quit(); break;
+                default: Console.WriteLine("Unknown command; try wait, key, click, press, release, set, call, touch, drag, untouch, show or quit."); break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is System.Collections.Generic.KeyNotFoundException)
+        {
+            Console.WriteLine("Cannot do that: " + e.Message);
+        }
+        if (!Application.HasQuit) return true;
+        Console.WriteLine("The game has quit.");
+        return false;
+    }
+
+    static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    static GameObject Find(string name)
+    {
+        GameObject g = GameObject.Find(name);
+        if (g == null) throw new ArgumentException("no active object named " + name);
+        return g;
+    }
+
+    /// <summary>A click reaches a button that is interactable and not behind a group that blocks it.</summary>
+    static void Click(string name)
+    {
+        GameObject g = Find(name);
+        Button button = g.GetComponent<Button>();
+        if (button == null) throw new ArgumentException(name + " is not a button");
+        UISystem ui = UnityEngine.Object.FindObjectOfType<UISystem>();
+        bool blocked = g.GetComponentsInParentGroups().Any(c => !c.blocksRaycasts) || (ui != null && ui.TransitionSpriteBlack.gameObject.activeSelf);
+        if (!button.interactable || blocked) Console.WriteLine(name + " does not respond.");
+        else button.onClick.Invoke();
+    }
+
+    static bool Visible(GameObject g) { return g.GetComponentsInParentGroups().All(c => c.alpha > 0.01f); }
+
+    static CanvasGroup[] GetComponentsInParentGroups(this GameObject g)
+    {
+        var groups = new System.Collections.Generic.List<CanvasGroup>();
+        for (Transform t = g.transform; t != null; t = t.parent)
+            groups.AddRange(t.GetComponents<CanvasGroup>());
+        return groups.ToArray();
+    }
+
+    static void Call(string objectName, string method, string[] args)
+    {
+        foreach (MonoBehaviour mb in Find(objectName).GetComponents<MonoBehaviour>())
+        {
+            MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
+            if (m == null) continue;
+            ParameterInfo[] ps = m.GetParameters();
+            object[] values = ps.Select((p, i) => i < args.Length ? Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
+            m.Invoke(mb, values);
+            return;
+        }
+        throw new ArgumentException(objectName + " has no method " + method + " taking " + args.Length + " arguments");
+    }
+
+    /// <summary>NGUI's touch on the joystick: the position in screen pixels, then the message.</summary>
+    static void Touch(Vector2 value, string message, object arg)
+    {
+        TouchJoystick joystick = UnityEngine.Object.FindObjectOfType<TouchJoystick>();
+        if (joystick == null) throw new ArgumentException("no joystick in this scene");
+        if (message == "OnPress" && (bool)arg) UICamera.currentTouch.pos = value;
+        joystick.SendMessage(message, message == "OnDrag" ? value : arg);
+        EngineHost.Frame();
+    }
+
+    /// <summary>The renderer's stand-in: the active screen, its texts, widgets and the targets.</summary>
+    public static void Show()
+    {
+        UISystem ui = UnityEngine.Object.FindObjectOfType<UISystem>();
+        string screens = ui == null ? "none" : string.Join(", ", ui.screens.Select((s, i) => s.gameObject.activeSelf ? i + " " + s.name : null).Where(s => s != null));
+        Console.WriteLine("Scene " + Application.loadedLevelName + ", screen " + screens + ", time scale " + Time.timeScale.ToString("0.00", CultureInfo.InvariantCulture)
+            + (AdMob.Instance.BannerShown ? ", banner shown" : ""));
+        foreach (GameObject g in EngineHost.AllObjects.Where(g => g.activeInHierarchy && Visible(g)))
+        {
+            Text text = g.GetComponent<Text>();
+            if (text != null && text.text != "") Console.WriteLine("  " + g.name + ": " + text.text + (text.color != Color.white ? " " + text.color : ""));
+            Button button = g.GetComponent<Button>();
+            if (button != null && !button.interactable) Console.WriteLine("  " + g.name + " (not interactable)");
+            UISprite sprite = g.GetComponent<UISprite>();
+            if (sprite != null && g.GetComponentInParent<TouchJoystick>() == null) Console.WriteLine("  " + g.name + " at " + g.transform.localPosition.x + " " + sprite.color);
+            UIAtlas atlas = g.GetComponent<UIAtlas>();
+            if (atlas != null && atlas.replacement != null) Console.WriteLine("  " + g.name + " uses " + atlas.replacement.name);
+            UIFont font = g.GetComponent<UIFont>();
+            if (font != null && font.replacement != null) Console.WriteLine("  " + g.name + " uses " + font.replacement.name);
+            Enemy enemy = g.GetComponent<Enemy>();
+            if (g.GetComponent<Projectile>() != null) Console.WriteLine("  arrow at " + g.transform.position);
+            if (enemy != null) Console.WriteLine("  target " + g.name + " at " + g.transform.position + (enemy.isShotDown ? " down" : enemy.isReady ? " standing" : " waiting"));
+        }
+    }
+}

@@ -1,0 +1,71 @@
+// Stand-in for NGUI: the widgets, atlases, fonts, root, touch and progress bar that the game
+// touches, holding their state; NGUITools.FindInParents walks up the hierarchy.
+using System;
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+    public int width = 100, height = 100;
+    public Color color = Color.white;
+}
+
+public class UISprite : UIWidget { }
+
+public class UILabel : UIWidget
+{
+    public string text = "";
+}
+
+public class UIAtlas : MonoBehaviour
+{
+    public UIAtlas replacement;
+}
+
+public class UIFont : MonoBehaviour
+{
+    public UIFont replacement;
+}
+
+public class UIRoot : MonoBehaviour
+{
+    public int activeHeight = 720;
+}
+
+public class UICamera : MonoBehaviour
+{
+    public class MouseOrTouch
+    {
+        public Vector2 pos;
+    }
+
+    /// <summary>The touch being handled; the host sets its position before sending OnPress or OnDrag.</summary>
+    public static MouseOrTouch currentTouch = new MouseOrTouch();
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+    /// <summary>Set only while this bar raises its change.</summary>
+    public static UIProgressBar current;
+    public Action onChange;
+    float progress;
+
+    public float value
+    {
+        get { return progress; }
+        set
+        {
+            progress = Mathf.Clamp01(value);
+            current = this;
+            try { if (onChange != null) onChange(); }
+            finally { current = null; }
+        }
+    }
+}
+
+public static class NGUITools
+{
+    public static T FindInParents<T>(GameObject go) where T : Component
+    {
+        return go == null ? null : go.GetComponentInParent<T>();
+    }
+}
