@@ -101,7 +101,10 @@ public static class Program
     {
         var groups = new System.Collections.Generic.List<CanvasGroup>();
         for (Transform t = g.transform; t != null; t = t.parent)
+        {
             groups.AddRange(t.GetComponents<CanvasGroup>());
+            if (groups.Any(c => c.ignoreParentGroups)) break;
+        }
         return groups.ToArray();
     }
 
@@ -137,20 +140,26 @@ public static class Program
         string screens = ui == null ? "none" : string.Join(", ", ui.screens.Select((s, i) => s.gameObject.activeSelf ? i + " " + s.name : null).Where(s => s != null));
         Console.WriteLine("Scene " + Application.loadedLevelName + ", screen " + screens + ", time scale " + Time.timeScale.ToString("0.00", CultureInfo.InvariantCulture)
             + (AdMob.Instance.BannerShown ? ", banner shown" : ""));
-        foreach (GameObject g in EngineHost.AllObjects.Where(g => g.activeInHierarchy && Visible(g)))
+        var visible = EngineHost.AllObjects.Where(g => g.activeInHierarchy && Visible(g)).ToList();
+        Console.WriteLine("  buttons: " + string.Join(" ", visible.Where(g => g.GetComponent<Button>() != null)
+            .Select(g => g.name + (g.GetComponent<Button>().interactable ? "" : "(off)"))));
+        foreach (GameObject g in visible)
         {
             Text text = g.GetComponent<Text>();
             if (text != null && text.text != "") Console.WriteLine("  " + g.name + ": " + text.text + (text.color != Color.white ? " " + text.color : ""));
-            Button button = g.GetComponent<Button>();
-            if (button != null && !button.interactable) Console.WriteLine("  " + g.name + " (not interactable)");
-            UISprite sprite = g.GetComponent<UISprite>();
-            if (sprite != null && g.GetComponentInParent<TouchJoystick>() == null) Console.WriteLine("  " + g.name + " at " + g.transform.localPosition.x + " " + sprite.color);
+            Slider slider = g.GetComponent<Slider>();
+            if (slider != null) Console.WriteLine("  " + g.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+            Image image = g.GetComponent<Image>();
+            if (image != null && g.name == "Lock") Console.WriteLine("  " + g.transform.parent.name + " is locked");
+            if (g.GetComponent<UIStars>() != null || g.GetComponent<UIDots>() != null)
+                Console.WriteLine("  " + g.name + ": " + string.Join(" ", g.GetComponentsInChildren<UISprite>().OrderBy(s => s.transform.localPosition.x)
+                    .Select(s => s.transform.localPosition.x + (s.color == Color.white ? "" : "*"))));
             UIAtlas atlas = g.GetComponent<UIAtlas>();
             if (atlas != null && atlas.replacement != null) Console.WriteLine("  " + g.name + " uses " + atlas.replacement.name);
             UIFont font = g.GetComponent<UIFont>();
             if (font != null && font.replacement != null) Console.WriteLine("  " + g.name + " uses " + font.replacement.name);
-            Enemy enemy = g.GetComponent<Enemy>();
             if (g.GetComponent<Projectile>() != null) Console.WriteLine("  arrow at " + g.transform.position);
+            Enemy enemy = g.GetComponent<Enemy>();
             if (enemy != null) Console.WriteLine("  target " + g.name + " at " + g.transform.position + (enemy.isShotDown ? " down" : enemy.isReady ? " standing" : " waiting"));
         }
     }

@@ -142,7 +142,9 @@ public static class Scenes
 
         Challenges(Screen<ChallengesScreen>(screens, ui));
 
-        Screen<UIScreen>(screens, ui).name = "ShopScreen";
+        UIScreen shop = Screen<UIScreen>(screens, ui);
+        shop.name = "ShopScreen";
+        Btn("BackBtn", shop.transform, () => UISystem.Instance.SwitchToScreen(-1));
         ui.screens = screens.ToArray();
 
         GameObject overlay = Obj("Overlay");
@@ -212,6 +214,7 @@ public static class Scenes
             area.AreaNameLabel = Add<Text>("Name", g.transform);
             area.StarsCounter = Add<Text>("Stars", g.transform);
             area.UnlockBtn = Btn("Unlock" + (i + 1), g.transform, area.OnUnlockBtn);
+            area.UnlockBtn.gameObject.AddComponent<CanvasGroup>().ignoreParentGroups = true;
             area.UnlockCostLabel = Add<Text>("UnlockCost", area.UnlockBtn.transform);
             area.LevelsGroup = map.myLevelsGroup;
             g.AddComponent<Button>().onClick.AddListener(area.Expand);
@@ -342,7 +345,7 @@ public static class Scenes
         GameObject uiRoot = Obj("UI Root");
         uiRoot.AddComponent<UIRoot>();
         GameObject stick = Obj("Joystick", uiRoot.transform);
-        stick.AddComponent<BoxCollider>();
+        stick.AddComponent<BoxCollider>().isTrigger = true;
         TouchJoystick joystick = stick.AddComponent<TouchJoystick>();
         joystick.fullscreen = true;
         joystick.backgroundSprite = Add<UISprite>("JoystickBackground", stick.transform);
@@ -548,16 +551,18 @@ public static class Scenes
     {
         GameObject g = Obj("RandomTarget");
         RandomTarget random = g.AddComponent<RandomTarget>();
-        random.minPosHelper = Obj("MinPos", g.transform, -3, -1, 12).transform;
-        random.maxPosHelper = Obj("MaxPos", g.transform, 3, 0, 18).transform;
+        random.minPosHelper = Obj("MinPos", g.transform, -3, 0, 12).transform;
+        random.maxPosHelper = Obj("MaxPos", g.transform, 3, 0.8f, 18).transform;
         random.target = Obj("Mover", g.transform, 0, 0, 15).transform;
         random.rotator = Obj("Rotator", random.target).transform;
-        random.heightBar = Obj("HeightBar", random.rotator).transform;
+        random.rotator.localRotation = Quaternion.Euler(0, 180, 0);
+        random.heightBar = Obj("HeightBar", random.rotator, 0, -0.5f, 0).transform;
         random.relocateTime = 0.5f;
         random.relocateEase = DG.Tweening.Ease.InOutCubic;
-        random.target1 = BullseyeAt(random.heightBar, new Vector3(0, 0, -0.15f), true);
-        random.target2 = BullseyeAt(random.heightBar, new Vector3(0, 0, 0.15f), false);
-        random.target2.transform.localRotation = Quaternion.Euler(0, 180, 0);
+        // Back to back: the relocation turns the renewed one to face the player.
+        random.target1 = BullseyeAt(random.heightBar, new Vector3(0, 0, 0.15f), true);
+        random.target1.transform.localRotation = Quaternion.Euler(0, 180, 0);
+        random.target2 = BullseyeAt(random.heightBar, new Vector3(0, 0, -0.15f), false);
         random.target1.objectsToTrigger = random.target2.objectsToTrigger = new EnemyTrigger[] { random };
 
         GameObject p = Obj("PumpkinChallenge", null, 4, 0, 14);

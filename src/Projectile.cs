@@ -18,7 +18,7 @@ public class Projectile : MonoBehaviour
 	/// <summary>
 	/// An arrow that falls below this height has missed.
 	/// </summary>
-	public float missHeight		= -20f;
+	public float missHeight		= -5f;
 	public GameObject fireEffect;
 
 	protected Weapon weapon;

@@ -122,7 +122,8 @@ namespace DG.Tweening
         public static int Kill(object targetOrId, bool complete = false)
         {
             int n = 0;
-            foreach (Tween t in Tweens.Where(t => !t.killed && (Equals(t.id, targetOrId) || ReferenceEquals(t.target, targetOrId))).ToList())
+            if (!runner) return 0;
+            foreach (Tween t in runner.tweens.Where(t => !t.killed && (Equals(t.id, targetOrId) || ReferenceEquals(t.target, targetOrId))).ToList())
             {
                 t.Kill(complete);
                 n++;

@@ -29,8 +29,11 @@ namespace UnityEngine
         /// <summary>Forgets every object, key, setting and clock, as a fresh start of the player.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in Objects.ToList()) DestroyNow(g);
-            Objects.Clear();
+            while (Objects.Count > 0)
+            {
+                foreach (GameObject g in Objects.ToList()) DestroyNow(g);
+                Objects.RemoveAll(g => g.destroyed);
+            }
             Behaviours.Clear();
             kept.Clear();
             destroyQueue.Clear();

@@ -32,6 +32,7 @@ namespace UnityEngine
         public float alpha = 1f;
         public bool blocksRaycasts = true;
         public bool interactable = true;
+        public bool ignoreParentGroups;
     }
 }
 
