@@ -31,6 +31,7 @@ public abstract class GameTest : IDisposable
         Static(typeof(PlayGamesPlatform), "instance", null);
         Static(typeof(UISystem), "nextSceneStartingScreenId", -1);
         AdMob.Instance = new AdMob();
+        UnityEngine.Random.InitState(7);
         device?.Invoke();
         Program.Boot();
     }
@@ -66,6 +67,19 @@ public abstract class GameTest : IDisposable
     {
         Do("click PlayBtn", "wait 1", "click Area" + (id / 10 + 1), "wait 1", "click Level" + (id % 10 + 1), "wait 2", "click ContinueBtn", "wait 1");
     }
+
+    /// <summary>Into a level "Lnn" or challenge "Cnn" as its button does, past the tutorial.</summary>
+    protected static void Enter(string scene)
+    {
+        int id = int.Parse(scene.Substring(1));
+        if (scene[0] == 'L') GameManager.Instance.LoadLevel(0, id);
+        else GameManager.Instance.LoadChallenge(0, id);
+        UISystem.Instance.SwitchToScene(scene);
+        Do("wait 2", "click ContinueBtn", "wait 1");
+    }
+
+    /// <summary>Turns the view 45 degrees to the right, away from every target.</summary>
+    protected static void AimAway() { Do("touch 640 360", "drag 640 0", "wait 0.3", "untouch"); }
 
     /// <summary>Holds Shoot for the given seconds and lets go, then waits for the arrow.</summary>
     protected static string Shoot(float hold = 2f, float after = 1f)
