@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games plugin (a sign-in service, plain): Activate makes it
-// Social.Active; its local user signs in on the next frame and out at once; ReportScore keeps the
+// Social.Active; its local user signs in half a second later and out at once; ReportScore keeps the
 // best score per leaderboard; ShowLeaderboardUI prints that leaderboard's scores.
 using System;
 using System.Collections;
@@ -28,7 +28,7 @@ namespace GooglePlayGames
         public bool authenticated { get { return signedIn; } }
         public string userName { get { return "Player"; } }
 
-        /// <summary>Signs in on the next frame, as the service answers later.</summary>
+        /// <summary>Signs in half a second later, as the service answers after a while.</summary>
         public void Authenticate(Action<bool> callback)
         {
             var go = new GameObject("[PlayGames]");
@@ -37,7 +37,7 @@ namespace GooglePlayGames
 
         IEnumerator Answer(GameObject go, Action<bool> callback)
         {
-            yield return null;
+            yield return new WaitForSeconds(0.5f);
             signedIn = true;
             UnityEngine.Object.Destroy(go);
             callback(true);

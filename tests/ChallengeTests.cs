@@ -1,0 +1,129 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Challenges, sign-in, leaderboards, analytics and ads (jobs 21-26).</summary>
+public class ChallengeTests : GameTest
+{
+    static string ShootUntilOver()
+    {
+        string printed = "";
+        for (int i = 0; i < 12 && !Show().Contains("ChallengeCompleteScreen"); i++) printed += Shoot(0.6f, 1.6f);
+        return printed + Do("wait 1", "show");
+    }
+
+    [Fact]
+    public void SignInAndOutFromTheIntroAndTheList()
+    {
+        Do("click ChallengesBtn", "wait 1");
+        string waiting = Do("click SignInBtn", "click SignInBtn", "show");
+        Assert.Contains("StatusLabel: Please wait...", waiting);
+        Assert.Contains("Ignoring repeated call", waiting);
+
+        string list = Do("wait 1", "show");
+        Assert.True(GooglePlayServicesWrapper.Instance.Authenticated);
+        Assert.Contains("screen 5 ChallengesScreen", list);
+        Assert.Contains("SignInLabel: Sign out", list);
+        Assert.Contains("SignInLabel: Sign in", Do("click SignInBtn", "show"));
+        Assert.False(GooglePlayServicesWrapper.Instance.Authenticated);
+        Assert.Contains("Leaderboard1(off)", Do("click Challenge1", "wait 1", "show"));
+        Assert.Contains("SignInLabel: ...", Do("click SignInBtn", "show"));
+        Assert.Contains("SignInLabel: Sign out", Do("wait 0.5", "show"));
+        Assert.DoesNotContain("Leaderboard1(off)", Show());
+
+        string intro = Do("click BackBtn", "wait 1", "click BackBtn", "wait 1", "show");
+        Assert.Contains("screen 4 ChallengesIntro", intro);
+        Assert.Contains("StatusLabel: You are signed-in", intro);
+        Assert.Contains("SignInLabel: Sign-in", Do("click SignInBtn", "show"));
+        Assert.Contains("screen 5 ChallengesScreen", Do("click SkipBtn", "wait 1", "show"));
+    }
+
+    [Fact]
+    public void ChallengeCardExpandsToPlayAndLeaderboard()
+    {
+        Do("click ChallengesBtn", "wait 1", "click SkipBtn", "wait 1");
+        string card = Do("click Challenge2", "wait 1", "show");
+        Assert.Contains("Play2", card);
+        Assert.DoesNotContain("Challenge1", card);
+        string list = Do("click BackBtn", "wait 1", "show");
+        Assert.Contains("Challenge1", list);
+        Assert.DoesNotContain("Play2", list);
+
+        string playing = Do("click Challenge2", "wait 1", "click Play2", "wait 2", "show");
+        Assert.Contains("Scene C01", playing);
+        Assert.Contains("LevelLabel: Challenge 2", playing);
+        Assert.Contains("TutorialText", playing);
+        Assert.Equal(-1, Player.Instance.LevelNumber);
+        Assert.False(Player.Instance.LevelOrChallenge);
+    }
+
+    [Fact]
+    public void ChallengeCountsHitsAndScoreAndEndsWithTheArrows()
+    {
+        Do("click ChallengesBtn", "wait 1", "click SignInBtn", "wait 1.5", "click Challenge1", "wait 1", "click Play1", "wait 2", "click ContinueBtn", "wait 1");
+        Assert.Contains("HitsLabel: Hits: 0", Show());
+        Shoot(2f, 1f);
+        string hit = Show();
+        Assert.Contains("HitsLabel: Hits: 1", hit);
+        int score = Player.Instance.RoundScore;
+        Assert.Contains("ScoreLabel: " + score, hit);
+
+        AimAway();
+        string over = ShootUntilOver();
+        Assert.Contains("screen 3 ChallengeCompleteScreen", over);
+        Assert.Contains("HitsLabel: Hits: <color=orange>1</color>", over);
+        Assert.Contains("ScoreLabel: <color=orange>" + score + "</color>", over);
+        Assert.Contains("Leaderboard challenge_1:\n  1. Player " + score, Do("click LeaderboardsBtn").Replace("\r", ""));
+
+        Assert.Contains("Scene C00, screen 0", Do("click RetryBtn", "wait 2", "show"));
+        Assert.Contains("Scene MainMenu, screen 5 ChallengesScreen", Do("key Escape", "wait 1", "click QuitBtn", "wait 2", "show"));
+    }
+
+    [Fact]
+    public void LeaderboardShowsOnlyWhenSignedIn()
+    {
+        Do("click ChallengesBtn", "wait 1", "click SkipBtn", "wait 1", "click Challenge1", "wait 1");
+        Assert.Contains("Leaderboard1 does not respond", Do("click Leaderboard1"));
+        Assert.Contains("Leaderboard challenge_1:\n  no scores yet", Do("click SignInBtn", "wait 0.5", "click Leaderboard1").Replace("\r", ""));
+    }
+
+    [Fact]
+    public void ProgressionEventsMarkEveryRoundsStartAndEnd()
+    {
+        string events = Do("click PlayBtn", "wait 1", "click Area1", "wait 1", "click Level1", "wait 2", "click ContinueBtn");
+        Assert.Contains("Analytics: Start Level", events);
+        Assert.Contains("Analytics: Complete Level L00 score 3", Shoot(2f, 3f));
+
+        Do("click RetryBtn", "wait 2");
+        AimAway();
+        string failed = "";
+        for (int i = 0; i < 5; i++) failed += Shoot(0.6f, 1.6f);
+        Assert.Contains("Analytics: Fail Level L00", failed + Do("wait 1"));
+        Assert.Contains("Analytics: Undefined Level L00", Do("click SkipBtn", "wait 2"));
+
+        Do("click ContinueBtn", "wait 1");
+        Assert.Contains("Analytics: Start Challenge", Do("key Escape", "wait 1", "click QuitBtn", "wait 2", "click BackBtn", "wait 1", "click ChallengesBtn", "wait 1", "click SkipBtn", "wait 1", "click Challenge1", "wait 1", "click Play1", "wait 2", "click ContinueBtn", "wait 1"));
+        AimAway();
+        string over = ShootUntilOver();
+        Assert.Contains("Analytics: Fail Challenge C00 score " + Player.Instance.RoundScore, over);
+    }
+
+    [Fact]
+    public void NoInterstitialIsReadyAndBannersFollowTheirScreens()
+    {
+        Assert.False(AdMob.Instance.BannerShown);
+        Do("click PlayBtn", "wait 1");
+        Assert.True(AdMob.Instance.BannerShown);
+        Do("click BackBtn", "wait 1");
+        Assert.False(AdMob.Instance.BannerShown);
+
+        string loading = Do("click PlayBtn", "wait 1", "click Area1", "wait 1", "click Level1");
+        Assert.Contains("Ads: no interstitial ready", loading);
+        Assert.Contains("Scene L00", Do("wait 2", "show"));
+        Assert.False(AdMob.Instance.BannerShown);
+        Do("click ContinueBtn", "wait 1");
+        Shoot(2f, 3f);
+        Assert.True(AdMob.Instance.BannerShown);
+        Assert.Contains("Ads: no interstitial ready", Do("click ContinueBtn", "wait 2"));
+        Assert.False(AdMob.Instance.BannerShown);
+    }
+}
