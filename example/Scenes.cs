@@ -337,12 +337,12 @@ public static class Scenes
         GameObject player = Obj("Player");
         player.tag = "Player";
         PlayerController controller = player.AddComponent<PlayerController>();
-        GameObject cam = Obj("Main Camera", player.transform);
+        GameObject cam = Obj("MainCamera", player.transform);
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         controller.look = cam.AddComponent<CameraJoystickLook>();
 
-        GameObject uiRoot = Obj("UI Root");
+        GameObject uiRoot = Obj("UIRoot");
         uiRoot.AddComponent<UIRoot>();
         GameObject stick = Obj("Joystick", uiRoot.transform);
         stick.AddComponent<BoxCollider>().isTrigger = true;

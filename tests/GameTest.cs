@@ -60,6 +60,16 @@ public abstract class GameTest : IDisposable
 
     protected static string Show() { return Do("show"); }
 
+    protected static string RepoRoot
+    {
+        get
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "README.md"))) dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+
     protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
     /// <summary>From the main menu into level id (0-based), past its tutorial.</summary>

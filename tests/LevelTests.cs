@@ -38,6 +38,7 @@ public class LevelTests : GameTest
         Enter("L00");
         Do("touch 640 360", "drag 320 0", "wait 0.3");
         Assert.Equal(45f, View.localEulerAngles.y, 1);
+        Assert.Contains("Scene MainMenu", Do("call MainCamera Restart", "wait 1", "show"));
     }
 
     [Fact]

@@ -21,6 +21,26 @@ public class StartTests : GameTest
     }
 
     [Fact]
+    public void TheReadmeExampleRunsFromTheStart()
+    {
+        string readme = System.IO.File.ReadAllText(System.IO.Path.Combine(RepoRoot, "README.md"));
+        string example = readme.Substring(readme.IndexOf("For example"));
+        example = example.Substring(example.IndexOf("    ")).Split("\n## ")[0];
+        string input = string.Join("\n", example.Split('\n').Select(l => l.Trim()).Where(l => l != "")) + "\nquit\n";
+        EngineHost.Reset();
+        var output = new System.IO.StringWriter();
+        System.Console.SetIn(new System.IO.StringReader(input));
+        System.Console.SetOut(output);
+        Program.Main(new[] { "--screen", "2048x1536" });
+
+        string printed = output.ToString();
+        Assert.Contains("> click Level1", printed);
+        Assert.Contains("TitleLabel: Level 1 Complete", printed);
+        Assert.Contains("The game has quit.", printed);
+        Assert.Equal(2048, UnityEngine.Screen.width);
+    }
+
+    [Fact]
     public void MenuButtonsOpenTheirScreensAndBackReturns()
     {
         Assert.Contains("screen 3 MapScreen", Do("click PlayBtn", "wait 1", "show"));
