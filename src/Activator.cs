@@ -20,7 +20,7 @@ public class Activator : EnemyTrigger
 				return;
 		}
 
-		TriggerObjects(true);
+		Trigger(this, true);
 	}
 #endregion
 }

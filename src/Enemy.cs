@@ -73,7 +73,7 @@ public class Enemy : EnemyTrigger
 	{
 		shotDown = true;
 		Player.Instance.AddKill(score);
-		TriggerObjects(false);
+		TriggerObjects(this, false);
 	}
 #endregion
 }

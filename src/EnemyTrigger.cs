@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Anything that can be triggered; a plain one passes the trigger on to the objects it names, with
-/// itself as their trigger.
+/// Anything that can be triggered; a plain one passes the trigger on to the objects it names.
 /// </summary>
 public class EnemyTrigger : MonoBehaviour
 {
@@ -13,14 +12,14 @@ public class EnemyTrigger : MonoBehaviour
 #region Methods
 	public virtual void Trigger(EnemyTrigger trigger, bool renew = false)
 	{
-		TriggerObjects(renew);
+		TriggerObjects(trigger, renew);
 	}
 
-	protected void TriggerObjects(bool renew)
+	protected void TriggerObjects(EnemyTrigger trigger, bool renew)
 	{
 		for (int i = 0; i < objectsToTrigger.Length; i++)
 		{
-			objectsToTrigger[i].Trigger(this, renew);
+			objectsToTrigger[i].Trigger(trigger, renew);
 		}
 	}
 #endregion
