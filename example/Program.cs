@@ -60,9 +60,10 @@ public static class Program
                 case "touch": Touch(new Vector2(Number(w[1]), Number(w[2])), "OnPress", true); break;
                 case "drag": Touch(new Vector2(Number(w[1]), Number(w[2])), "OnDrag", null); break;
                 case "untouch": Touch(Vector2.zero, "OnPress", false); break;
+                case "gyro": Input.gyro.attitude = Quaternion.Euler(Number(w[1]), Number(w[2]), Number(w[3])); EngineHost.Frame(); break;
                 case "show": Show(); break;
                 case "quit": Application.Quit(); break;
-                default: Console.WriteLine("Unknown command; try wait, key, click, press, release, set, call, touch, drag, untouch, show or quit."); break;
+                default: Console.WriteLine("Unknown command; try wait, key, click, press, release, set, call, touch, drag, untouch, gyro, show or quit."); break;
             }
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is System.Collections.Generic.KeyNotFoundException)

@@ -47,9 +47,10 @@ public class LevelTests : GameTest
         Relaunch(() => SystemInfo.supportsGyroscope = true);
         Player.Instance.ChangeUseGyro(1);
         Enter("L00");
-        Input.gyro.attitude = Quaternion.Euler(0, 0, 30);
-        Do("wait 0.2", "touch 640 360", "drag 320 0", "wait 0.2");
-        Assert.Equal(Quaternion.Euler(90, 0, 0) * new Quaternion(0, 0, Input.gyro.attitude.z, Input.gyro.attitude.w), View.localRotation);
+        Assert.Equal(Quaternion.identity, View.localRotation);
+        Do("gyro 60 0 0", "touch 640 360", "drag 320 0", "wait 0.2");
+        Assert.Equal(30f, View.localEulerAngles.x, 1);
+        Assert.Equal(0f, View.localEulerAngles.y, 1);
         Assert.False(View.GetComponent<CameraJoystickLook>().enabled);
     }
 

@@ -44,10 +44,12 @@ namespace UnityEngine
 
     public enum KeyCode { None, Escape, Space, Return, A, R }
 
+    /// <summary>The device starts held upright, facing ahead.</summary>
     public class Gyroscope
     {
+        internal static readonly Quaternion Upright = Quaternion.Euler(90, 0, 0);
         public bool enabled;
-        public Quaternion attitude = Quaternion.identity;
+        public Quaternion attitude = Upright;
     }
 
     public static class Input
@@ -72,7 +74,7 @@ namespace UnityEngine
             pending.Clear();
             down.Clear();
             gyro.enabled = false;
-            gyro.attitude = Quaternion.identity;
+            gyro.attitude = Gyroscope.Upright;
         }
     }
 

@@ -135,6 +135,11 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(u, t);
         }
 
+        public static bool operator ==(Quaternion a, Quaternion b) { return Math.Abs(Dot(a, b)) > 0.999999f; }
+        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
+        public override bool Equals(object o) { return o is Quaternion q && this == q; }
+        public override int GetHashCode() { return x.GetHashCode() ^ w.GetHashCode(); }
+
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
         public static float Angle(Quaternion a, Quaternion b)

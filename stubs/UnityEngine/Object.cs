@@ -79,9 +79,13 @@ namespace UnityEngine
             get { return !destroyed && active && transform != null && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
+        /// <summary>Activation wakes what never woke; deactivation ends the coroutines below.</summary>
         public void SetActive(bool value)
         {
             if (active == value) return;
+            if (!value)
+                foreach (GameObject g in Subtree(false).ToList())
+                    foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) mb.StopAllCoroutines();
             active = value;
             if (activeInHierarchy) EngineHost.Awaken(this);
         }
