@@ -94,10 +94,7 @@ public class ChallengeTests : GameTest
         Assert.Contains("Analytics: Complete Level L00 score 3", Shoot(2f, 3f));
 
         Do("click RetryBtn", "wait 2");
-        AimAway();
-        string failed = "";
-        for (int i = 0; i < 5; i++) failed += Shoot(0.6f, 1.6f);
-        Assert.Contains("Analytics: Fail Level L00", failed + Do("wait 1"));
+        Assert.Contains("Analytics: Fail Level L00", MissEveryArrow() + Do("wait 1"));
         Assert.Contains("Analytics: Undefined Level L00", Do("click SkipBtn", "wait 2"));
 
         Do("click ContinueBtn", "wait 1");

@@ -91,6 +91,15 @@ public abstract class GameTest : IDisposable
     /// <summary>Turns the view 45 degrees to the right, away from every target.</summary>
     protected static void AimAway() { Do("touch 640 360", "drag 640 0", "wait 0.3", "untouch"); }
 
+    /// <summary>Turns away from every target and shoots the round's arrows into nothing.</summary>
+    protected static string MissEveryArrow()
+    {
+        AimAway();
+        string printed = "";
+        for (int i = 0; i < Player.ROUND_AMMO; i++) printed += Shoot(0.6f, 1.6f);
+        return printed;
+    }
+
     /// <summary>Holds Shoot for the given seconds and lets go, then waits for the arrow.</summary>
     protected static string Shoot(float hold = 2f, float after = 1f)
     {

@@ -99,8 +99,7 @@ public class LevelTests : GameTest
     public void WithNoArrowLeftTheAmmoLabelTurnsRedUntilRelease()
     {
         Enter("L00");
-        AimAway();
-        for (int i = 0; i < 5; i++) Shoot(0.6f, 1.6f);
+        MissEveryArrow();
         var ammo = Find<UnityEngine.UI.Text>("Ammo1Label");
         Assert.Equal("0/5", ammo.text);
 
@@ -199,8 +198,7 @@ public class LevelTests : GameTest
     public void FailedLevelOffersRetrySkipAndQuit()
     {
         Enter("L00");
-        AimAway();
-        for (int i = 0; i < 5; i++) Shoot(0.6f, 1.6f);
+        MissEveryArrow();
         string failed = Do("wait 1", "show");
         Assert.Contains("screen 4 RoundFailedScreen", failed);
         Assert.Contains("TitleLabel: Level 1 Failed", failed);
@@ -209,14 +207,12 @@ public class LevelTests : GameTest
 
         Player.Instance.UnlockLevel(5);
         Enter("L03");
-        AimAway();
-        for (int i = 0; i < 5; i++) Shoot(0.6f, 1.6f);
+        MissEveryArrow();
         Assert.Contains("Scene L04, screen 0", Do("wait 1", "click SkipBtn", "wait 2", "show"));
         Assert.Equal(1, PlayerPrefs.GetInt("Location4"));
 
         Do("click ContinueBtn", "wait 1");
-        AimAway();
-        for (int i = 0; i < 5; i++) Shoot(0.6f, 1.6f);
+        MissEveryArrow();
         Assert.Contains("Scene MainMenu, screen 3 MapScreen", Do("wait 1", "click QuitBtn", "wait 2", "show"));
     }
 
