@@ -41,39 +41,54 @@ public static class Program
         EngineHost.Run(1f);
     }
 
-    /// <summary>Runs one command; false once the game has quit.</summary>
+    /// <summary>
+    /// Runs one command; false once the game has quit. Only the start's own errors (a bad command,
+    /// a missing object, a bad number) are answered; what the game's code throws ends the run.
+    /// </summary>
     public static bool Execute(string line)
     {
         string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return true;
+        Action run;
         try
         {
-            switch (w[0])
-            {
-                case "wait": EngineHost.Run(Number(w[1])); break;
-                case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); EngineHost.Frame(); break;
-                case "click": Click(w[1]); EngineHost.Frame(); break;
-                case "press": Scenes.Holds[w[1]].down(); EngineHost.Frame(); break;
-                case "release": Scenes.Holds[w[1]].up(); EngineHost.Frame(); break;
-                case "set": Find(w[1]).GetComponent<Slider>().value = Number(w[2]); EngineHost.Frame(); break;
-                case "call": Call(w[1], w[2], w.Skip(3).ToArray()); EngineHost.Frame(); break;
-                case "touch": Touch(new Vector2(Number(w[1]), Number(w[2])), "OnPress", true); break;
-                case "drag": Touch(new Vector2(Number(w[1]), Number(w[2])), "OnDrag", null); break;
-                case "untouch": Touch(Vector2.zero, "OnPress", false); break;
-                case "gyro": Input.gyro.attitude = Quaternion.Euler(Number(w[1]), Number(w[2]), Number(w[3])); EngineHost.Frame(); break;
-                case "show": Show(); break;
-                case "quit": Application.Quit(); break;
-                default: Console.WriteLine("Unknown command; try wait, key, click, press, release, set, call, touch, drag, untouch, gyro, show or quit."); break;
-            }
+            run = Command(w);
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is System.Collections.Generic.KeyNotFoundException)
         {
             Console.WriteLine("Cannot do that: " + e.Message);
+            return true;
         }
+        run();
         if (!Application.HasQuit) return true;
         Console.WriteLine("The game has quit.");
         return false;
     }
+
+    /// <summary>Reads a command and finds what it names; the action it returns runs the game.</summary>
+    static Action Command(string[] w)
+    {
+        switch (w[0])
+        {
+            case "wait": float seconds = Number(w[1]); return () => EngineHost.Run(seconds);
+            case "key": var key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true); return Then(() => EngineHost.PressKey(key));
+            case "click": return Then(Click(w[1]));
+            case "press": return Then(Scenes.Holds[w[1]].down);
+            case "release": return Then(Scenes.Holds[w[1]].up);
+            case "set": return Then(Set(w[1], Number(w[2])));
+            case "call": return Then(Call(w[1], w[2], w.Skip(3).ToArray()));
+            case "touch": return Touch(new Vector2(Number(w[1]), Number(w[2])), "OnPress", true);
+            case "drag": return Touch(new Vector2(Number(w[1]), Number(w[2])), "OnDrag", null);
+            case "untouch": return Touch(Vector2.zero, "OnPress", false);
+            case "gyro": var attitude = Quaternion.Euler(Number(w[1]), Number(w[2]), Number(w[3])); return Then(() => Input.gyro.attitude = attitude);
+            case "show": return Show;
+            case "quit": return Application.Quit;
+            default: return () => Console.WriteLine("Unknown command; try wait, key, click, press, release, set, call, touch, drag, untouch, gyro, show or quit.");
+        }
+    }
+
+    /// <summary>The action, then one frame.</summary>
+    static Action Then(Action action) { return () => { action(); EngineHost.Frame(); }; }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
@@ -85,15 +100,24 @@ public static class Program
     }
 
     /// <summary>A click reaches a button that is interactable and not behind a group that blocks it.</summary>
-    static void Click(string name)
+    static Action Click(string name)
     {
         GameObject g = Find(name);
         Button button = g.GetComponent<Button>();
         if (button == null) throw new ArgumentException(name + " is not a button");
         UISystem ui = UnityEngine.Object.FindObjectOfType<UISystem>();
         bool blocked = g.GetComponentsInParentGroups().Any(c => !c.blocksRaycasts) || (ui != null && ui.TransitionSpriteBlack.gameObject.activeSelf);
-        if (!button.interactable || blocked) Console.WriteLine(name + " does not respond.");
-        else button.onClick.Invoke();
+        if (!button.interactable || blocked) return () => Console.WriteLine(name + " does not respond.");
+        return button.onClick.Invoke;
+    }
+
+    /// <summary>A player moves a slider only while it is interactable.</summary>
+    static Action Set(string name, float value)
+    {
+        Slider slider = Find(name).GetComponent<Slider>();
+        if (slider == null) throw new ArgumentException(name + " is not a slider");
+        if (!slider.interactable) return () => Console.WriteLine(name + " does not respond.");
+        return () => slider.value = value;
     }
 
     static bool Visible(GameObject g) { return g.GetComponentsInParentGroups().All(c => c.alpha > 0.01f); }
@@ -109,7 +133,7 @@ public static class Program
         return groups.ToArray();
     }
 
-    static void Call(string objectName, string method, string[] args)
+    static Action Call(string objectName, string method, string[] args)
     {
         foreach (MonoBehaviour mb in Find(objectName).GetComponents<MonoBehaviour>())
         {
@@ -118,20 +142,21 @@ public static class Program
             if (m == null) continue;
             ParameterInfo[] ps = m.GetParameters();
             object[] values = ps.Select((p, i) => i < args.Length ? Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
-            m.Invoke(mb, values);
-            return;
+            return () => m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, values, null);
         }
         throw new ArgumentException(objectName + " has no method " + method + " taking " + args.Length + " arguments");
     }
 
     /// <summary>NGUI's touch on the joystick: the position in screen pixels, then the message.</summary>
-    static void Touch(Vector2 value, string message, object arg)
+    static Action Touch(Vector2 value, string message, object arg)
     {
         TouchJoystick joystick = UnityEngine.Object.FindObjectOfType<TouchJoystick>();
         if (joystick == null) throw new ArgumentException("no joystick in this scene");
-        if (message == "OnPress" && (bool)arg) UICamera.currentTouch.pos = value;
-        joystick.SendMessage(message, message == "OnDrag" ? value : arg);
-        EngineHost.Frame();
+        return Then(() =>
+        {
+            if (message == "OnPress" && (bool)arg) UICamera.currentTouch.pos = value;
+            joystick.SendMessage(message, message == "OnDrag" ? value : arg);
+        });
     }
 
     /// <summary>The renderer's stand-in: the active screen, its texts, widgets and the targets.</summary>
@@ -149,7 +174,7 @@ public static class Program
             Text text = g.GetComponent<Text>();
             if (text != null && text.text != "") Console.WriteLine("  " + g.name + ": " + text.text + (text.color != Color.white ? " " + text.color : ""));
             Slider slider = g.GetComponent<Slider>();
-            if (slider != null) Console.WriteLine("  " + g.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+            if (slider != null) Console.WriteLine("  " + g.name + (slider.interactable ? "" : "(off)") + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
             Image image = g.GetComponent<Image>();
             if (image != null && g.name == "Lock") Console.WriteLine("  " + g.transform.parent.name + " is locked");
             if (g.GetComponent<UIStars>() != null || g.GetComponent<UIDots>() != null)

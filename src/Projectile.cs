@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 using PathologicalGames;
 
 /// <summary>
@@ -62,7 +63,7 @@ public class Projectile : MonoBehaviour
 		Vector3 from = transform.position;
 		Vector3 step = velocity * Time.deltaTime;
 
-		foreach (RaycastHit hit in Physics.RaycastAll(from, step, step.magnitude))
+		foreach (RaycastHit hit in Physics.RaycastAll(from, step, step.magnitude).OrderBy(h => h.distance))
 		{
 			Enemy target = hit.collider.GetComponentInParent<Enemy>();
 			if (hit.collider.isTrigger)

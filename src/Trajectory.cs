@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 /// <summary>
 /// The aiming line of the second arrow type: while shown it looks along the arrow's dummy and picks
@@ -55,7 +56,7 @@ public class Trajectory : MonoBehaviour
 			return;
 
 		aimTarget = null;
-		foreach (RaycastHit hit in Physics.RaycastAll(origin.position, origin.forward, range))
+		foreach (RaycastHit hit in Physics.RaycastAll(origin.position, origin.forward, range).OrderBy(h => h.distance))
 		{
 			if (hit.collider.isTrigger)
 				continue;

@@ -41,6 +41,14 @@ public class StartTests : GameTest
     }
 
     [Fact]
+    public void TheStartAnswersItsOwnErrorsButNotTheGames()
+    {
+        Assert.Contains("Cannot do that", Do("click NoSuchBtn"));
+        Assert.Contains("Cannot do that", Do("wait soon"));
+        Assert.Throws<System.IndexOutOfRangeException>(() => Do("call DotRow Init 4 1", "call DotRow Select 9"));
+    }
+
+    [Fact]
     public void MenuButtonsOpenTheirScreensAndBackReturns()
     {
         Assert.Contains("screen 3 MapScreen", Do("click PlayBtn", "wait 1", "show"));

@@ -9,8 +9,8 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
-    public enum AutoPlay { None, AutoPlaySequences, AutoPlayTweeners, All }
+    public enum Ease { OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
+    public enum AutoPlay { AutoPlayTweeners }
 
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T value);
@@ -100,7 +100,7 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        public static AutoPlay defaultAutoPlay = AutoPlay.All;
+        public static AutoPlay defaultAutoPlay = AutoPlay.AutoPlayTweeners;
         static DOTweenRunner runner;
 
         static List<Tween> Tweens
@@ -119,16 +119,11 @@ namespace DG.Tweening
 
         public static void Init(bool recycleAllByDefault = false, bool useSafeMode = true) { }
 
-        public static int Kill(object targetOrId, bool complete = false)
+        public static void Kill(object id, bool complete = false)
         {
-            int n = 0;
-            if (!runner) return 0;
-            foreach (Tween t in runner.tweens.Where(t => !t.killed && (Equals(t.id, targetOrId) || ReferenceEquals(t.target, targetOrId))).ToList())
-            {
+            if (!runner) return;
+            foreach (Tween t in runner.tweens.Where(t => !t.killed && Equals(t.id, id)).ToList())
                 t.Kill(complete);
-                n++;
-            }
-            return n;
         }
 
         internal static Tweener Make<T>(DOGetter<T> getter, DOSetter<T> setter, T end, float duration, Func<T, T, float, T> lerp, UnityEngine.Object target)
@@ -151,10 +146,6 @@ namespace DG.Tweening
         {
             return Make(getter, setter, endValue, duration, (a, b, k) => a + (b - a) * k, null);
         }
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return Make(getter, setter, endValue, duration, (a, b, k) => a + (b - a) * k, null);
-        }
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
         {
             return Make(getter, setter, endValue, duration, LerpColor, null);
@@ -173,8 +164,6 @@ namespace DG.Tweening
             float t = lifetimePercentage, k;
             switch (easeType)
             {
-                case Ease.Linear: k = t; break;
-                case Ease.InQuad: k = t * t; break;
                 case Ease.InOutQuad: k = t < 0.5f ? 2 * t * t : 1 - (2 - 2 * t) * (2 - 2 * t) / 2; break;
                 case Ease.InCubic: k = t * t * t; break;
                 case Ease.OutCubic: k = 1 - (1 - t) * (1 - t) * (1 - t); break;

@@ -26,7 +26,6 @@ namespace GooglePlayGames
 
         public ILocalUser localUser { get { return this; } }
         public bool authenticated { get { return signedIn; } }
-        public string userName { get { return "Player"; } }
 
         /// <summary>Signs in half a second later, as the service answers after a while.</summary>
         public void Authenticate(Action<bool> callback)
@@ -56,7 +55,7 @@ namespace GooglePlayGames
         {
             long score;
             Console.WriteLine("Leaderboard " + board + ":");
-            if (best.TryGetValue(board, out score)) Console.WriteLine("  1. " + userName + " " + score);
+            if (best.TryGetValue(board, out score)) Console.WriteLine("  1. Player " + score);
             else Console.WriteLine("  no scores yet");
         }
 

@@ -1,6 +1,5 @@
 // Stand-in for NGUI: the widgets, atlases, fonts, root, touch and progress bar that the game
 // touches, holding their state; NGUITools.FindInParents walks up the hierarchy.
-using System;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -44,22 +43,9 @@ public class UICamera : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    /// <summary>Set only while this bar raises its change.</summary>
+    /// <summary>The bar that raises its change, while it does; no bar here raises one.</summary>
     public static UIProgressBar current;
-    public Action onChange;
-    float progress;
-
-    public float value
-    {
-        get { return progress; }
-        set
-        {
-            progress = Mathf.Clamp01(value);
-            current = this;
-            try { if (onChange != null) onChange(); }
-            finally { current = null; }
-        }
-    }
+    public float value { get; }
 }
 
 public static class NGUITools

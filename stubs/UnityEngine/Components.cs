@@ -10,17 +10,15 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, ignoreListenerPause, ignoreListenerVolume;
+        public bool ignoreListenerPause, ignoreListenerVolume;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { this.clip = clip; isPlaying = true; }
     }
 
     public static class AudioListener
     {
         public static float volume = 1f;
-        public static bool pause;
     }
 
     public class AnimationState
@@ -65,7 +63,6 @@ namespace UnityEngine
         public float normalizedTime;
 
         public void SetInteger(string name, int value) { integers[name] = value; }
-        public int GetInteger(string name) { int v; return integers.TryGetValue(name, out v) ? v : 0; }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
@@ -81,9 +78,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial = new Material();
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
     }
 
     public class ParticleSystem : Component

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float length)
@@ -30,19 +29,18 @@ namespace UnityEngine
             unscaledDeltaTime = length;
             deltaTime = length * timeScale;
             time += deltaTime;
-            unscaledTime += length;
             frameCount++;
         }
 
         internal static void Reset()
         {
             timeScale = 1f;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
+            deltaTime = unscaledDeltaTime = time = 0;
             frameCount = 0;
         }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, A, R }
+    public enum KeyCode { Escape, A, R }
 
     /// <summary>The device starts held upright, facing ahead.</summary>
     public class Gyroscope
@@ -148,17 +146,14 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
         public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
-        public static void SetString(string key, string value) { Values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) { string v; return Values.TryGetValue(key, out v) ? int.Parse(v) : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f)
         {
             string v;
             return Values.TryGetValue(key, out v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
         }
-        public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
 
         public static void Save()
         {
@@ -183,7 +178,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }

@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public int GetInstanceID() { return id; }
-
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b)
         {
@@ -72,7 +70,6 @@ namespace UnityEngine
             if (withTransform) AddComponent(typeof(RectTransform));
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
@@ -103,7 +100,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -144,12 +140,10 @@ namespace UnityEngine
         {
             Send(new[] { this }, method, value, options);
         }
-        public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
         public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             Send(Subtree(false), method, value, options);
         }
-        public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
 
         static void Send(IEnumerable<GameObject> targets, string method, object value, SendMessageOptions options)
         {
@@ -175,12 +169,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(method, value, options); }
@@ -222,13 +213,5 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines) co.done = true;
             coroutines.Clear();
         }
-
-        public void StopCoroutine(Coroutine co)
-        {
-            co.done = true;
-            coroutines.Remove(co);
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -1,30 +1,23 @@
 // Stand-in for Unity's physics, plain: rigidbodies fall under gravity and take forces as
 // impulses, box and sphere colliders answer ray queries (triggers too). No collision response.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Impulse }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
         public bool isKinematic;
-        public bool useGravity = true;
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        /// <summary>Every force is an impulse on a body of mass 1.</summary>
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Impulse) { velocity += force; }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force : force / mass;
-        }
-
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(force, mode); }
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Impulse) { AddForce(force, mode); }
 
         /// <summary>Pushes away from the point, fading to nothing at the radius.</summary>
-        public void AddExplosionForce(float force, Vector3 explosionPosition, float radius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+        public void AddExplosionForce(float force, Vector3 explosionPosition, float radius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Impulse)
         {
             Vector3 away = transform.position - explosionPosition;
             float distance = away.magnitude;
@@ -38,7 +31,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public bool enabled = true;
-        public Vector3 center;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         /// <summary>Distance along the ray to the first crossing, or -1.</summary>
@@ -51,7 +43,7 @@ namespace UnityEngine
 
         internal override float Intersect(Vector3 origin, Vector3 direction, out Vector3 normal)
         {
-            Vector3 o = transform.InverseTransformPoint(origin) - center, d = transform.InverseTransformVector(direction);
+            Vector3 o = transform.InverseTransformPoint(origin), d = transform.InverseTransformVector(direction);
             float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
             int axis = 0;
             normal = Vector3.zero;
@@ -82,7 +74,7 @@ namespace UnityEngine
 
         internal override float Intersect(Vector3 origin, Vector3 direction, out Vector3 normal)
         {
-            Vector3 c = transform.TransformPoint(center), s = transform.lossyScale;
+            Vector3 c = transform.position, s = transform.lossyScale;
             float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
             Vector3 m = origin - c;
             float b = Vector3.Dot(m, direction), cc = Vector3.Dot(m, m) - r * r;
@@ -102,14 +94,13 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
-        /// <summary>Every active, enabled collider that the ray crosses within the distance, nearest first.</summary>
+        /// <summary>Every active, enabled collider that the ray crosses within the distance, in no set order.</summary>
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity)
         {
             direction = direction.normalized;
@@ -122,14 +113,7 @@ namespace UnityEngine
                 if (t >= 0 && t <= maxDistance)
                     hits.Add(new RaycastHit { point = origin + direction * t, normal = normal, distance = t, collider = c });
             }
-            return hits.OrderBy(h => h.distance).ToArray();
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
-        {
-            RaycastHit[] hits = RaycastAll(origin, direction, maxDistance);
-            hitInfo = hits.FirstOrDefault();
-            return hits.Length > 0;
+            return hits.ToArray();
         }
 
         internal static void Step(float dt)
@@ -137,7 +121,7 @@ namespace UnityEngine
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (rb.isKinematic) continue;
-                if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.velocity += gravity * dt;
                 rb.transform.position += rb.velocity * dt;
             }
         }

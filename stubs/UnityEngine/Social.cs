@@ -7,7 +7,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
-        string userName { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -21,7 +20,6 @@ namespace UnityEngine.SocialPlatforms
     {
         public ILocalUser localUser { get { return this; } }
         public bool authenticated { get { return false; } }
-        public string userName { get { return ""; } }
         public void Authenticate(Action<bool> callback) { callback(false); }
         public void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
     }
