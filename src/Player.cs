@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using DG.Tweening;
 
 /// <summary>
 /// The player's settings, progress and the state of the round being played. Settings and progress
@@ -50,9 +51,17 @@ public class Player
 	public int RoundAmmoLeft { get; private set; }
 	public int RoundAmmoTotal { get; private set; }
 	/// <summary>
-	/// Arrows shot that have not landed yet.
+	/// Arrows that targets awarded, on their way to the ammo label; a draw may begin on them.
 	/// </summary>
 	public int AmmoIncoming { get; private set; }
+	/// <summary>
+	/// Arrows shot that have not landed yet.
+	/// </summary>
+	private int arrowsInFlight;
+	/// <summary>
+	/// Carries awards to the ammo label; the round's game screen sets it.
+	/// </summary>
+	public AmmoNotifier AmmoNotifier;
 	public int RoundKills { get; private set; }
 	public int RoundScore { get; private set; }
 	public int RoundStars { get; private set; }
@@ -343,8 +352,10 @@ public class Player
 	public void PrepareForRound()
 	{
 		RoundAmmoTotal = RoundAmmoLeft = ROUND_AMMO;
-		AmmoIncoming = RoundKills = RoundScore = RoundStars = 0;
+		AmmoIncoming = arrowsInFlight = RoundKills = RoundScore = RoundStars = 0;
 		roundOver = false;
+		// An award of the last round must not arrive in this one.
+		DOTween.Kill("AMMO");
 	}
 
 	public void StartLevel()
@@ -360,12 +371,22 @@ public class Player
 	public void SpendAmmo()
 	{
 		RoundAmmoLeft--;
-		AmmoIncoming++;
+		arrowsInFlight++;
 		Broadcast("ChangeAmmo", null);
 	}
 
+	/// <summary>
+	/// The award is incoming until the AmmoNotifier has carried it to the ammo label.
+	/// </summary>
 	public void ReplenishAmmo(int count)
 	{
+		AmmoIncoming += count;
+		AmmoNotifier.Carry(count);
+	}
+
+	public void AmmoArrived(int count)
+	{
+		AmmoIncoming -= count;
 		RoundAmmoLeft += count;
 		Broadcast("ChangeAmmo", null);
 	}
@@ -399,13 +420,14 @@ public class Player
 	}
 
 	/// <summary>
-	/// An arrow hit something or fell away; with none left and none in flight the round is lost.
+	/// An arrow hit something or fell away; with none left, none incoming and none in flight the
+	/// round is lost.
 	/// </summary>
 	public void ProjectileLanded()
 	{
-		AmmoIncoming--;
+		arrowsInFlight--;
 
-		if (roundOver || RoundAmmoLeft > 0 || AmmoIncoming > 0)
+		if (roundOver || RoundAmmoLeft > 0 || AmmoIncoming > 0 || arrowsInFlight > 0)
 			return;
 		roundOver = true;
 		if (LevelOrChallenge)

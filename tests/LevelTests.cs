@@ -96,18 +96,22 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void WithNoArrowLeftTheAmmoLabelTurnsRedUntilRelease()
+    public void WithNoArrowLeftShootDoesNotDrawAndTheAmmoLabelTurnsRedUntilRelease()
     {
         Enter("L00");
-        MissEveryArrow();
+        Do("touch 640 360", "drag 0 240", "wait 0.3", "untouch");
+        for (int i = 0; i < Player.ROUND_AMMO; i++) Shoot(0.6f, 1.5f);
         var ammo = Find<UnityEngine.UI.Text>("Ammo1Label");
         Assert.Equal("0/5", ammo.text);
+        Assert.Contains("arrow at", Show());
 
         Do("press ShootBtn", "wait 0.6");
         Assert.Equal(Color.red, ammo.color);
-        Do("release ShootBtn", "wait 0.2");
-        Assert.Contains("RoundFailedScreen", Do("wait 0.5", "show"));
+        Assert.Equal(60f, Camera.main.fieldOfView, 1);
+        Do("release ShootBtn", "wait 0.6");
+        Assert.Equal(Color.white, ammo.color);
         Assert.Equal("0/5", ammo.text);
+        Assert.Contains("RoundFailedScreen", Do("wait 2", "show"));
     }
 
     [Fact]
@@ -164,7 +168,6 @@ public class LevelTests : GameTest
         Vector3 stuck = arrow.position;
         Do("wait 1");
         Assert.Equal(stuck, arrow.position);
-        Assert.Equal(0, Player.Instance.AmmoIncoming);
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 public class TargetTests : GameTest
 {
     /// <summary>An arrow from the bow's pool flying to the point, as Bow.Shoot launches one.</summary>
-    static Projectile Fire(Vector3 at, bool homing = false, bool onFire = false)
+    static Projectile Fire(Vector3 at, bool homing = false, bool onFire = false, float after = 1f)
     {
         Bow bow = Object.FindObjectOfType<Bow>();
         Transform prefab = (homing ? bow.projectile2Prefab : bow.projectile1Prefab).transform;
@@ -16,7 +16,7 @@ public class TargetTests : GameTest
         arrow.Init(bow, at / time - Physics.gravity * (time * 0.5f));
         arrow.SetOnFire(onFire);
         Player.Instance.SpendAmmo();
-        EngineHost.Run(1f);
+        EngineHost.Run(after);
         return arrow;
     }
 
@@ -49,6 +49,22 @@ public class TargetTests : GameTest
         Fire(new Vector3(0.45f, -0.5f, 15), homing: true);
         Assert.Equal(1100, Player.Instance.RoundScore);
         Assert.Equal(3, Player.Instance.RoundKills);
+    }
+
+    [Fact]
+    public void AnAwardCountsOnceItReachesTheAmmoLabelAndADrawMayBeginOnIt()
+    {
+        Enter("L00");
+        KeepRoundGoing<Bullseye>();
+        for (int i = 1; i < Player.ROUND_AMMO; i++) Fire(new Vector3(0, -20, 15));
+        Fire(At("Bullseye_collider2"), after: 0.4f);
+        Assert.Equal(2, Player.Instance.AmmoIncoming);
+        Assert.Contains("Ammo1Label: 0/5", Show());
+
+        Do("press ShootBtn", "wait 0.2");
+        Assert.True(Camera.main.fieldOfView < 59f);
+        Assert.Contains("Ammo1Label: 2/5", Do("wait 0.5", "show"));
+        Assert.Equal(0, Player.Instance.AmmoIncoming);
     }
 
     [Fact]
