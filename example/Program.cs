@@ -165,7 +165,7 @@ public static class Program
         UISystem ui = UnityEngine.Object.FindObjectOfType<UISystem>();
         string screens = ui == null ? "none" : string.Join(", ", ui.screens.Select((s, i) => s.gameObject.activeSelf ? i + " " + s.name : null).Where(s => s != null));
         Console.WriteLine("Scene " + Application.loadedLevelName + ", screen " + screens + ", time scale " + Time.timeScale.ToString("0.00", CultureInfo.InvariantCulture)
-            + (AdMob.Instance.BannerShown ? ", banner shown" : ""));
+            + (AdMob.Instance.BannerShown ? ", banner shown" : "") + (Camera.main != null ? ", field of view " + Camera.main.fieldOfView.ToString("0.0", CultureInfo.InvariantCulture) : ""));
         var visible = EngineHost.AllObjects.Where(g => g.activeInHierarchy && Visible(g)).ToList();
         Console.WriteLine("  buttons: " + string.Join(" ", visible.Where(g => g.GetComponent<Button>() != null)
             .Select(g => g.name + (g.GetComponent<Button>().interactable ? "" : "(off)"))));

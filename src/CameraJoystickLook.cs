@@ -32,6 +32,11 @@ public class CameraJoystickLook : MonoBehaviour
 	public float zoomTime = 1.15f;
 	private float zoomSpeed = 1;
 
+	/// <summary>
+	/// The field of view that the zoom has reached, before a drawn weapon narrows it.
+	/// </summary>
+	public float FieldOfView { get { return Mathf.Lerp(fov0, fov1, zoomValue); } }
+
 	// Use this for initialization
 	void Awake ()
 	{

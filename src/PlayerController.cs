@@ -16,7 +16,6 @@ public class PlayerController : MonoBehaviour
 	public float maxRotationDistance = 90f;
 
 	private Camera myCamera;
-	private float baseFieldOfView;
 	private float touchSensitivity;
 #endregion
 
@@ -41,7 +40,6 @@ public class PlayerController : MonoBehaviour
 	void Awake()
 	{
 		myCamera = Camera.main;
-		baseFieldOfView = myCamera.fieldOfView;
 
 		GameManager.Instance.playerController = this;
 		TouchSensitivity = Player.Instance.TouchSensitivity;
@@ -72,11 +70,11 @@ public class PlayerController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Progress 0 shows the base field of view, 1 narrows it by the factor.
+	/// Progress 0 shows the look's field of view, zoomed or not; 1 narrows it by the factor.
 	/// </summary>
 	public void SetZoom(float factor, float progress)
 	{
-		myCamera.fieldOfView = baseFieldOfView / Mathf.Lerp(1f, factor, progress);
+		myCamera.fieldOfView = look.FieldOfView / Mathf.Lerp(1f, factor, progress);
 	}
 #endregion
 }

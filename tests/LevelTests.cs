@@ -31,8 +31,9 @@ public class LevelTests : GameTest
         Do("untouch", "wait 0.3");
         Assert.Equal(22.5f, View.localEulerAngles.y, 1);
 
-        Do("click ZoomBtn", "wait 1.5");
-        Assert.Equal(30f, Camera.main.fieldOfView, 1);
+        Assert.Contains("field of view 30.0", Do("click ZoomBtn", "wait 1.5", "show"));
+        Assert.Contains("field of view 20.0", Do("press ShootBtn", "wait 1.5", "show"));
+        Assert.Contains("field of view 30.0", Do("release ShootBtn", "wait 2", "show"));
 
         Player.Instance.ChangeTouchSensitivity(1f);
         Enter("L00");
