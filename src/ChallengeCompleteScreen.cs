@@ -20,7 +20,7 @@ public class ChallengeCompleteScreen : UIScreen
         base.Refresh();
 
         DOTween.To(() => Time.timeScale, x => Time.timeScale = x, 0, 0.25f).
-            SetEase(Ease.OutCubic).SetUpdate(true).SetDelay(0.25f);
+            SetEase(Ease.OutCubic).SetUpdate(true).SetDelay(0.25f).SetId("FREEZE");
 
         // The label names swap: the hits label gets RoundKills and the score label and leaderboard
         // get RoundScore.

@@ -15,7 +15,7 @@ public class PauseScreen : UIScreen
         base.Refresh();        
         GameManager.Instance.Pause();        
         DOTween.To(() => Time.timeScale, x => Time.timeScale = x, 0, 0.25f).
-        SetEase(Ease.OutCubic).SetUpdate(true).SetDelay(0.25f);
+        SetEase(Ease.OutCubic).SetUpdate(true).SetDelay(0.25f).SetId("FREEZE");
     }
     
     protected override void Update()
@@ -30,6 +30,7 @@ public class PauseScreen : UIScreen
     {
         GameManager.Instance.Resume();
 
+        DOTween.Kill("FREEZE");
         DOTween.To(() => Time.timeScale, x => Time.timeScale = x, 1, 0.25f).
             SetEase(Ease.InCubic).SetUpdate(true);
 

@@ -22,7 +22,7 @@ public class RoundCompleteScreen : UIScreen {
 
 		// Eases game time to 0 after a short delay; SetUpdate(true) runs the tween on unscaled
 		// time, so it keeps going as timeScale drops.
-		DOTween.To(()=>Time.timeScale, x=>Time.timeScale = x, 0, 0.25f).SetEase(Ease.OutQuad).SetDelay(0.25f).SetUpdate(true);
+		DOTween.To(()=>Time.timeScale, x=>Time.timeScale = x, 0, 0.25f).SetEase(Ease.OutQuad).SetDelay(0.25f).SetUpdate(true).SetId("FREEZE");
 
 		// LevelNumber is zero-based, so level 0 is shown as "Level 1".
 		TitleLabel.text = "Level " + (Player.Instance.LevelNumber+1).ToString() + " Complete";

@@ -21,7 +21,7 @@ public class RoundFailedScreen : UIScreen {
 		base.Refresh ();
 
 		// Unscaled tween so it can finish while driving timeScale to 0.
-		DOTween.To(()=>Time.timeScale, x=>Time.timeScale = x, 0, 0.25f).SetEase(Ease.OutQuad).SetDelay(0.25f).SetUpdate(true);
+		DOTween.To(()=>Time.timeScale, x=>Time.timeScale = x, 0, 0.25f).SetEase(Ease.OutQuad).SetDelay(0.25f).SetUpdate(true).SetId("FREEZE");
 
 		TitleLabel.text = "Level " + (Player.Instance.LevelNumber+1).ToString() + " Failed";
 

@@ -231,6 +231,8 @@ public class UISystem : MonoBehaviour {
 	void SceneFadeOut(bool instant = false) {
 		// Blocks further scene switches until the fade-out completes and the level loads.
 		sceneChangeInProgress = true;
+		// A result or pause screen left at once must not freeze time after the exit restored it.
+		DOTween.Kill("FREEZE");
 		if (curScreen) {
 			curScreen.GetComponent<UIScreen>().Hide(instant, nextScreen: null);
 		}

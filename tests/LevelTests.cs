@@ -227,14 +227,15 @@ public class LevelTests : GameTest
         Assert.Contains("screen 1 PauseScreen, time scale 0.00", Do("click PauseBtn", "wait 1", "show"));
         Assert.True(GameManager.Instance.IsPaused);
         Assert.Contains("screen 0 GameScreen, time scale 1.00", Do("click ContinueBtn", "wait 1", "show"));
-        Assert.Contains("screen 1 PauseScreen", Do("key Escape", "wait 1", "show"));
+        Assert.Contains("screen 0 GameScreen, time scale 1.00", Do("click PauseBtn", "wait 0.3", "click ContinueBtn", "wait 1", "show"));
+        Assert.Contains("screen 1 PauseScreen", Do("key Escape", "wait 0.3", "show"));
 
-        Assert.Contains("screen 2 OptionsScreen", Do("click OptionsBtn", "wait 1", "show"));
+        Assert.Contains("screen 2 OptionsScreen, time scale 0.00", Do("click OptionsBtn", "wait 1", "show"));
         Assert.Contains("screen 1 PauseScreen", Do("click BackBtn", "wait 1", "show"));
         Assert.Contains("screen 5 BriefingScreen, time scale 0.00", Do("click BriefingBtn", "wait 1", "show"));
         Assert.Contains("screen 1 PauseScreen", Do("click BackBtn", "wait 1", "show"));
 
         Assert.Contains("Scene L00, screen 0 GameScreen, time scale 1.00", Do("click RetryBtn", "wait 2", "show"));
-        Assert.Contains("Scene MainMenu, screen 3 MapScreen, time scale 1.00", Do("key Escape", "wait 1", "click QuitBtn", "wait 2", "show"));
+        Assert.Contains("Scene MainMenu, screen 3 MapScreen, time scale 1.00", Do("key Escape", "wait 0.3", "click QuitBtn", "wait 2", "show"));
     }
 }

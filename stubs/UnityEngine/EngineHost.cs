@@ -57,7 +57,8 @@ namespace UnityEngine
             Time.Advance(length);
             Input.BeginFrame();
             Physics.Step(Time.deltaTime);
-            foreach (Behaviour b in Behaviours.ToList())
+            // As in Unity, what is turned on during the updates waits for the next frame.
+            foreach (Behaviour b in Behaviours.Where(b => b.isActiveAndEnabled).ToList())
             {
                 if (b.destroyed || !b.awoken || !b.isActiveAndEnabled || !(b is MonoBehaviour mb)) continue;
                 if (!b.started)
