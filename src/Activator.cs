@@ -1,7 +1,9 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
-/// Arms the targets it names at the start and, once all of them are down, brings them all back.
+/// Arms the targets it names at the start and, once all of them are down, brings them all back a
+/// frame later, when the last one's hit is over.
 /// </summary>
 public class Activator : EnemyTrigger
 {
@@ -20,6 +22,12 @@ public class Activator : EnemyTrigger
 				return;
 		}
 
+		StartCoroutine(Renew());
+	}
+
+	IEnumerator Renew()
+	{
+		yield return null;
 		Trigger(this, true);
 	}
 #endregion

@@ -61,6 +61,7 @@ public class ChallengesAreaUI : MonoBehaviour
         // Buttons and details start invisible; raycasts on the buttons are only turned on by
         // Expand.
         ButtonsContainer.alpha = 0;
+        ButtonsContainer.blocksRaycasts = false;
         DetailedContainer.alpha = 0;
     }
 
@@ -158,12 +159,14 @@ public class ChallengesAreaUI : MonoBehaviour
     public void Hide()
     {
         DOTween.To(() => myWidget.alpha, x => myWidget.alpha = x, 0, 0.25f).SetEase(Ease.InCubic);
+        myWidget.blocksRaycasts = false;
         isVisible = false;
     }
 
     public void Show()
     {
         DOTween.To(() => myWidget.alpha, x => myWidget.alpha = x, 1, 0.5f).SetEase(Ease.InOutCubic).SetDelay(0.1f);
+        myWidget.blocksRaycasts = true;
         isVisible = true;
     }
 

@@ -18,11 +18,6 @@ public class GooglePlayServicesWrapper
     public string leaderboardId = string.Empty;
 
     /// <summary>
-    /// The highest posted score in one session.
-    /// </summary>
-    private int highestPostedScore;
-
-    /// <summary>
     /// Whether we are currently in the process of authenticating.
     /// </summary>
     private bool authenticating;
@@ -132,12 +127,9 @@ public class GooglePlayServicesWrapper
 	/// <param name="leaderboardId">The ID of the leaderboard.</param>
 	public void PostToLeaderboard(int score, string leaderboardId)
 	{
-		// Only scores above the session's highest are sent, and that highest is shared across all
-		// leaderboard ids, e.g. 500 to one board blocks 300 to another; it starts at 0, so
-		// non-positive scores are never sent.
-		if (Authenticated && score > highestPostedScore)
+		// Every positive score is sent; the service keeps each leaderboard's best.
+		if (Authenticated && score > 0)
 		{
-			highestPostedScore = score;
 			Social.ReportScore(score, leaderboardId, (bool success) =>
         	{   
         	});

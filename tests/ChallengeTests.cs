@@ -41,9 +41,11 @@ public class ChallengeTests : GameTest
     public void ChallengeCardExpandsToPlayAndLeaderboard()
     {
         Do("click ChallengesBtn", "wait 1", "click SkipBtn", "wait 1");
+        Assert.Contains("Play2 does not respond", Do("click Play2"));
         string card = Do("click Challenge2", "wait 1", "show");
         Assert.Contains("Play2", card);
         Assert.DoesNotContain("Challenge1", card);
+        Assert.Contains("Challenge1 does not respond", Do("click Challenge1"));
         string list = Do("click BackBtn", "wait 1", "show");
         Assert.Contains("Challenge1", list);
         Assert.DoesNotContain("Play2", list);
@@ -84,6 +86,10 @@ public class ChallengeTests : GameTest
         Do("click ChallengesBtn", "wait 1", "click SkipBtn", "wait 1", "click Challenge1", "wait 1");
         Assert.Contains("Leaderboard1 does not respond", Do("click Leaderboard1"));
         Assert.Contains("Leaderboard challenge_1:\n  no scores yet", Do("click SignInBtn", "wait 0.5", "click Leaderboard1").Replace("\r", ""));
+
+        GooglePlayServicesWrapper.Instance.PostToLeaderboard(500, "challenge_1");
+        GooglePlayServicesWrapper.Instance.PostToLeaderboard(200, "challenge_2");
+        Assert.Contains("Leaderboard challenge_2:\n  1. Player 200", Do("click BackBtn", "wait 1", "click Challenge2", "wait 1", "click Leaderboard2").Replace("\r", ""));
     }
 
     [Fact]

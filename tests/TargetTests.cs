@@ -185,15 +185,16 @@ public class TargetTests : GameTest
     {
         Enter("C01");
         ShieldChallenge[] shields = Object.FindObjectsOfType<ShieldChallenge>();
-        Fire(shields[0].myRigidbody.transform.Find("Shield_Collider1").position);
-        Assert.Equal(100, Player.Instance.RoundScore);
-        Assert.Equal(5, Player.Instance.RoundAmmoLeft);
-
-        Fire(shields[1].myRigidbody.transform.position + new Vector3(0.35f, 0, 0));
-        Assert.Equal(150, Player.Instance.RoundScore);
-        Assert.Equal(4, Player.Instance.RoundAmmoLeft);
-        Assert.All(shields, s => Assert.False(s.isShotDown));
-        Assert.Contains("Hits: 2", Show());
+        for (int pair = 1; pair <= 2; pair++)
+        {
+            Fire(shields[0].myRigidbody.transform.Find("Shield_Collider1").position);
+            Assert.Equal(150 * pair - 50, Player.Instance.RoundScore);
+            Fire(shields[1].myRigidbody.transform.position + new Vector3(0.35f, 0, 0));
+            Assert.Equal(150 * pair, Player.Instance.RoundScore);
+            Assert.Equal(5 - pair, Player.Instance.RoundAmmoLeft);
+            Assert.All(shields, s => Assert.False(s.isShotDown));
+        }
+        Assert.Contains("Hits: 4", Show());
     }
 
     [Fact]
