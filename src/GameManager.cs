@@ -177,7 +177,7 @@ public class GameManager : MonoBehaviour {
 		{
 			Player.Instance.LoadNextLevel();
 		}
-		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Start, "Level", Application.loadedLevelName.ToString());
+		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Start, "Level", "L" + Player.Instance.LevelNumber.ToString("00"));
 		
 		isPaused = false;
 		isGameInProgress = true;
@@ -254,7 +254,7 @@ public class GameManager : MonoBehaviour {
 			Player.Instance.LoadChallenge(id);
 		}
 		
-		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Start, "Challenge", Application.loadedLevelName.ToString());
+		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Start, "Challenge", "C" + (-Player.Instance.LevelNumber).ToString("00"));
 		
 		isPaused = false;
 		isGameInProgress = true;

@@ -87,19 +87,20 @@ public class OptionsScreen : UIScreen
     }
 
     /// <summary>
-    /// This hides the slider, whereas Refresh dims it, so the two disagree until Refresh runs
-    /// again.
+    /// Dims and disables the touch sensitivity as Refresh does.
     /// </summary>
     public void OnControlModeChanged(int id)
     {
         Player.Instance.ChangeUseGyro(id);
         if(id==0)
         {
-            SensitivitySlider.gameObject.SetActive(true);
+            SensitivityGroup.alpha = 1;
+            SensitivitySlider.interactable = true;
         }
         else
         {
-            SensitivitySlider.gameObject.SetActive(false);
+            SensitivityGroup.alpha = 0.25f;
+            SensitivitySlider.interactable = false;
         }
     }
 

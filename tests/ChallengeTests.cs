@@ -96,15 +96,16 @@ public class ChallengeTests : GameTest
     public void ProgressionEventsMarkEveryRoundsStartAndEnd()
     {
         string events = Do("click PlayBtn", "wait 1", "click Area1", "wait 1", "click Level1", "wait 2", "click ContinueBtn");
-        Assert.Contains("Analytics: Start Level", events);
+        Assert.Contains("Analytics: Start Level L00", events);
         Assert.Contains("Analytics: Complete Level L00 score 3", Shoot(2f, 3f));
+        Assert.Contains("Analytics: Start Level L01", Do("click ContinueBtn", "wait 2", "click ContinueBtn", "wait 1"));
 
-        Do("click RetryBtn", "wait 2");
-        Assert.Contains("Analytics: Fail Level L00", MissEveryArrow() + Do("wait 1"));
-        Assert.Contains("Analytics: Undefined Level L00", Do("click SkipBtn", "wait 2"));
+        Player.Instance.UnlockLevel(2);
+        Assert.Contains("Analytics: Fail Level L01", MissEveryArrow() + Do("wait 1"));
+        Assert.Contains("Analytics: Undefined Level L01", Do("click SkipBtn", "wait 2"));
 
         Do("click ContinueBtn", "wait 1");
-        Assert.Contains("Analytics: Start Challenge", Do("key Escape", "wait 1", "click QuitBtn", "wait 2", "click BackBtn", "wait 1", "click ChallengesBtn", "wait 1", "click SkipBtn", "wait 1", "click Challenge1", "wait 1", "click Play1", "wait 2", "click ContinueBtn", "wait 1"));
+        Assert.Contains("Analytics: Start Challenge C00", Do("key Escape", "wait 1", "click QuitBtn", "wait 2", "click BackBtn", "wait 1", "click ChallengesBtn", "wait 1", "click SkipBtn", "wait 1", "click Challenge1", "wait 1", "click Play1", "wait 2", "click ContinueBtn", "wait 1"));
         AimAway();
         string over = ShootUntilOver();
         Assert.Contains("Analytics: Fail Challenge C00 score " + Player.Instance.RoundScore, over);

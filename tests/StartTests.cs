@@ -101,10 +101,16 @@ public class StartTests : GameTest
         Assert.True(Input.gyro.enabled);
         Do("click OptionsBtn", "wait 1", "click ControlModeIncrease");
         Assert.Equal(1, Player.Instance.UseGyro);
-        Assert.DoesNotContain("SensitivitySlider", Show());
-        Do("click BackBtn", "wait 1", "click OptionsBtn", "wait 1");
         Assert.Equal(0.25f, Find<CanvasGroup>("SensitivityGroup").alpha);
-        Assert.False(Find<OptionsScreen>("OptionsScreen").SensitivitySlider.interactable);
+        Assert.Contains("SensitivitySlider(off): 0.50", Show());
+        Assert.Contains("SensitivitySlider does not respond", Do("set SensitivitySlider 0.9"));
+
+        Do("click BackBtn", "wait 1", "click OptionsBtn", "wait 1", "click ControlModeDecrease");
+        Assert.Equal(1f, Find<CanvasGroup>("SensitivityGroup").alpha);
+        Assert.Contains("SensitivitySlider: 0.90", Do("set SensitivitySlider 0.9", "show"));
+        string reset = Do("click ControlModeIncrease", "click ResetBtn", "show");
+        Assert.Contains("ControlModeLabel: Touch", reset);
+        Assert.Contains("SensitivitySlider: 0.50", reset);
     }
 
     [Fact]
