@@ -54,7 +54,7 @@ public static class Program
         {
             run = Command(w);
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is System.Collections.Generic.KeyNotFoundException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is InvalidCastException || e is ArgumentException || e is System.Collections.Generic.KeyNotFoundException)
         {
             Console.WriteLine("Cannot do that: " + e.Message);
             return true;
