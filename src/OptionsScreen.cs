@@ -49,6 +49,11 @@ public class OptionsScreen : UIScreen
         BowDrawModeSelector.Refresh(Player.Instance.ButtonMode);
         ButtonLayoutSelector.Refresh(Player.Instance.ButtonLayout);
 
+        ShowSensitivity();
+    }
+
+    void ShowSensitivity()
+    {
         // Touch sensitivity applies only to mode 0, so it is dimmed to 0.25 alpha and disabled
         // otherwise.
         if (Player.Instance.UseGyro == 0)
@@ -86,22 +91,10 @@ public class OptionsScreen : UIScreen
         Player.Instance.ChangeQuality(value);
     }
 
-    /// <summary>
-    /// Dims and disables the touch sensitivity as Refresh does.
-    /// </summary>
     public void OnControlModeChanged(int id)
     {
         Player.Instance.ChangeUseGyro(id);
-        if(id==0)
-        {
-            SensitivityGroup.alpha = 1;
-            SensitivitySlider.interactable = true;
-        }
-        else
-        {
-            SensitivityGroup.alpha = 0.25f;
-            SensitivitySlider.interactable = false;
-        }
+        ShowSensitivity();
     }
 
     public void OnSensitivityChanged(float value)
