@@ -111,10 +111,13 @@ public static class Program
         return button.onClick.Invoke;
     }
 
-    /// <summary>A player moves a slider only while it is interactable.</summary>
+    /// <summary>A player moves a slider only while it is interactable, and an NGUI bar always.</summary>
     static Action Set(string name, float value)
     {
-        Slider slider = Find(name).GetComponent<Slider>();
+        GameObject g = Find(name);
+        UIProgressBar bar = g.GetComponent<UIProgressBar>();
+        if (bar != null) return () => bar.value = value;
+        Slider slider = g.GetComponent<Slider>();
         if (slider == null) throw new ArgumentException(name + " is not a slider");
         if (!slider.interactable) return () => Console.WriteLine(name + " does not respond.");
         return () => slider.value = value;
@@ -165,7 +168,7 @@ public static class Program
         UISystem ui = UnityEngine.Object.FindObjectOfType<UISystem>();
         string screens = ui == null ? "none" : string.Join(", ", ui.screens.Select((s, i) => s.gameObject.activeSelf ? i + " " + s.name : null).Where(s => s != null));
         Console.WriteLine("Scene " + Application.loadedLevelName + ", screen " + screens + ", time scale " + Time.timeScale.ToString("0.00", CultureInfo.InvariantCulture)
-            + (AdMob.Instance.BannerShown ? ", banner shown" : "") + (Camera.main != null ? ", field of view " + Camera.main.fieldOfView.ToString("0.0", CultureInfo.InvariantCulture) : ""));
+            + ", volume " + AudioListener.volume.ToString("0.00", CultureInfo.InvariantCulture) + (AdMob.Instance.BannerShown ? ", banner shown" : "") + (Camera.main != null ? ", field of view " + Camera.main.fieldOfView.ToString("0.0", CultureInfo.InvariantCulture) : ""));
         var visible = EngineHost.AllObjects.Where(g => g.activeInHierarchy && Visible(g)).ToList();
         Console.WriteLine("  buttons: " + string.Join(" ", visible.Where(g => g.GetComponent<Button>() != null)
             .Select(g => g.name + (g.GetComponent<Button>().interactable ? "" : "(off)"))));
@@ -175,6 +178,8 @@ public static class Program
             if (text != null && text.text != "") Console.WriteLine("  " + g.name + ": " + text.text + (text.color != Color.white ? " " + text.color : ""));
             Slider slider = g.GetComponent<Slider>();
             if (slider != null) Console.WriteLine("  " + g.name + (slider.interactable ? "" : "(off)") + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+            UIProgressBar bar = g.GetComponent<UIProgressBar>();
+            if (bar != null) Console.WriteLine("  " + g.name + ": " + bar.value.ToString("0.00", CultureInfo.InvariantCulture));
             Image image = g.GetComponent<Image>();
             if (image != null && g.name == "Lock") Console.WriteLine("  " + g.transform.parent.name + " is locked");
             if (g.GetComponent<UIStars>() != null || g.GetComponent<UIDots>() != null)

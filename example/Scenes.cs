@@ -379,7 +379,7 @@ public static class Scenes
         return bow;
     }
 
-    /// <summary>Screen 0 of a round: labels, shoot controls (tap and drag), cancel, tutorial, pause.</summary>
+    /// <summary>Screen 0 of a round: labels, shoot controls (tap and drag), cancel, tutorial, pause, retry; a challenge's has a volume bar.</summary>
     static void GameScreenParts(bool challenge, List<CanvasGroup> screens, UISystem ui, Bow bow)
     {
         UIScreen screen = challenge ? (UIScreen)Screen<ChallengeGameScreen>(screens, ui) : Screen<GameScreen>(screens, ui);
@@ -414,6 +414,7 @@ public static class Scenes
         if (screen is GameScreen g)
         {
             Btn("PauseBtn", t, g.OnPauseBtn);
+            Btn("RetryBtn", t, g.OnRetryBtn);
             g.LevelLabel = level; g.ShootBtn = shoot; g.CancelBtn = cancel; g.Ammo1Label = ammo1; g.Ammo2Label = ammo2;
             g.AmmoNotifier = notifier; g.ShootMethod1 = method1; g.ShootMethod2 = method2; g.TutorialDialog = dialog;
         }
@@ -421,6 +422,8 @@ public static class Scenes
         {
             var c = (ChallengeGameScreen)screen;
             Btn("PauseBtn", t, c.OnPauseBtn);
+            Btn("RetryBtn", t, c.OnRetryBtn);
+            Add<UIProgressBar>("VolumeBar", t).onChange.Add(c.OnSliderChanged);
             c.LevelLabel = level; c.ShootBtn = shoot; c.CancelBtn = cancel; c.Ammo1Label = ammo1; c.Ammo2Label = ammo2;
             c.AmmoNotifier = notifier; c.ShootMethod1 = method1; c.ShootMethod2 = method2; c.TutorialDialog = dialog;
             c.TargetsHitLabel = Add<Text>("HitsLabel", t);

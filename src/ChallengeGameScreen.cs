@@ -97,7 +97,7 @@ public class ChallengeGameScreen : UIScreen
 
     public void OnRetryBtn()
     {
-        GameManager.Instance.LoadLevel(-1, 0);
+        GameManager.Instance.LoadChallenge(-1, 0);
         UISystem.Instance.SwitchToScene(Application.loadedLevelName, false);        
     }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -78,6 +79,26 @@ public class ChallengeTests : GameTest
 
         Assert.Contains("Scene C00, screen 0", Do("click RetryBtn", "wait 2", "show"));
         Assert.Contains("Scene MainMenu, screen 5 ChallengesScreen", Do("key Escape", "wait 1", "click QuitBtn", "wait 2", "show"));
+    }
+
+    [Fact]
+    public void RetryOnTheChallengeScreenStartsItAgainWithFullAmmo()
+    {
+        Enter("C01");
+        string full = Show().Split('\n').First(l => l.Contains("Ammo1Label"));
+        Assert.DoesNotContain(full, Shoot(0.6f) + Show());
+        string again = Do("click RetryBtn", "wait 2", "show");
+        Assert.Contains("Analytics: Start Challenge C01", again);
+        Assert.Contains("Scene C01, screen 0 ChallengeGameScreen", again);
+        Assert.Contains(full, again);
+    }
+
+    [Fact]
+    public void TheChallengeScreensVolumeBarSetsTheSoundVolume()
+    {
+        Enter("C00");
+        Assert.Contains("volume 0.30", Do("set VolumeBar 0.3", "show"));
+        Assert.Equal(0.3f, AudioListener.volume, 3);
     }
 
     [Fact]

@@ -238,4 +238,14 @@ public class LevelTests : GameTest
         Assert.Contains("Scene L00, screen 0 GameScreen, time scale 1.00", Do("click RetryBtn", "wait 2", "show"));
         Assert.Contains("Scene MainMenu, screen 3 MapScreen, time scale 1.00", Do("key Escape", "wait 0.3", "click QuitBtn", "wait 2", "show"));
     }
+
+    [Fact]
+    public void RetryOnTheGameScreenStartsTheLevelAgainWithFullAmmo()
+    {
+        Enter("L00");
+        Assert.Contains("Ammo1Label: 4/5", Shoot(0.6f) + Show());
+        string again = Do("click RetryBtn", "wait 2", "show");
+        Assert.Contains("Scene L00, screen 0 GameScreen", again);
+        Assert.Contains("Ammo1Label: 5/5", again);
+    }
 }

@@ -1,5 +1,8 @@
 // Stand-in for NGUI: the widgets, atlases, fonts, root, touch and progress bar that the game
-// touches, holding their state; NGUITools.FindInParents walks up the hierarchy.
+// touches, holding their state; a progress bar raises its change when its value moves, and
+// NGUITools.FindInParents walks up the hierarchy.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -43,9 +46,25 @@ public class UICamera : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    /// <summary>The bar that raises its change, while it does; no bar here raises one.</summary>
+    /// <summary>The bar that raises its change, while it does.</summary>
     public static UIProgressBar current;
-    public float value { get; }
+    public List<Action> onChange = new List<Action>();
+    float amount = 1f;
+
+    /// <summary>Clamped to 0..1; a change calls onChange with current set to this bar.</summary>
+    public float value
+    {
+        get { return amount; }
+        set
+        {
+            float v = Mathf.Clamp01(value);
+            if (v == amount) return;
+            amount = v;
+            current = this;
+            foreach (Action change in onChange) change();
+            current = null;
+        }
+    }
 }
 
 public static class NGUITools
