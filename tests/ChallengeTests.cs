@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -85,12 +84,11 @@ public class ChallengeTests : GameTest
     public void RetryOnTheChallengeScreenStartsItAgainWithFullAmmo()
     {
         Enter("C01");
-        string full = Show().Split('\n').First(l => l.Contains("Ammo1Label"));
-        Assert.DoesNotContain(full, Shoot(0.6f) + Show());
+        Assert.Contains("Ammo1Label: 4/5", Shoot(0.6f) + Show());
         string again = Do("click RetryBtn", "wait 2", "show");
         Assert.Contains("Analytics: Start Challenge C01", again);
         Assert.Contains("Scene C01, screen 0 ChallengeGameScreen", again);
-        Assert.Contains(full, again);
+        Assert.Contains("Ammo1Label: 5/5", again);
     }
 
     [Fact]
