@@ -295,7 +295,7 @@ public class Bow : Weapon
 			state = 0;
 			Player.Instance.NoMoreAmmoShot(-1);
 		}
-		else if(state != STATE_CANCELING_MANUALLY)
+		else if(state != STATE_CANCELING_MANUALLY && state != STATE_REACHING_FOR_NEW_PROJECTILE && state != STATE_PUTTING_NEW_PROJECTILE)
 		{
 			state = 4;
 			readyToUse = true;
@@ -401,7 +401,7 @@ public class Bow : Weapon
 			state = 0;
 			Player.Instance.NoMoreAmmoShot(-1);
 		}
-		else if(state != STATE_CANCELING_MANUALLY)
+		else if(state != STATE_CANCELING_MANUALLY && state != STATE_REACHING_FOR_NEW_PROJECTILE && state != STATE_PUTTING_NEW_PROJECTILE)
 		{
 			state = 4;
 			readyToUse = true;

@@ -135,8 +135,8 @@ public class ChallengeGameScreen : UIScreen
     {
         actualAmmoLabel.text = Player.Instance.RoundAmmoLeft.ToString() + "/" + Player.Instance.RoundAmmoTotal;        
         actualAmmoLabel.transform.localScale = Vector3.one * 1.5f;
-        // SetAutoKill(false) keeps this tween alive after it completes, unlike the score tweens.
-        actualAmmoLabel.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutCubic).SetAutoKill(false);
+        // Killed once it completes, like the score tweens, so refreshes leave no tweens behind.
+        actualAmmoLabel.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutCubic).SetAutoKill(true);
     }
 
     /// <summary>

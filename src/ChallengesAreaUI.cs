@@ -102,6 +102,12 @@ public class ChallengesAreaUI : MonoBehaviour
 
     public void Expand()
     {
+        if (expanded)
+        {
+            return;
+        }
+        expanded = true;
+
         Vector2 bgSize = new Vector2(700, 480);
 
         DOTween.To(() => Background.transform.GetComponent<RectTransform>().sizeDelta, x => Background.transform.GetComponent<RectTransform>().sizeDelta = x, bgSize, 0.5f)
@@ -130,6 +136,7 @@ public class ChallengesAreaUI : MonoBehaviour
 
     public void Contract()
     {
+        expanded = false;
         Vector2 bgSize = new Vector2(300, 400);
 
         DOTween.To(() => Background.transform.GetComponent<RectTransform>().sizeDelta, x => Background.transform.GetComponent<RectTransform>().sizeDelta = x, bgSize, 0.35f)

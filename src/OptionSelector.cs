@@ -12,7 +12,8 @@ public class OptionSelector : MonoBehaviour
     public Text OptionLabel;
 
     /// <summary>
-    /// The count is read in Awake, so changing the names later leaves the bounds stale.
+    /// The count is read in Awake and again on each Refresh, so names changed later set the bounds
+    /// from their next Refresh.
     /// </summary>
     public string[] OptionNames = {"Option 0", "Option 1", "Option 2"};
 
@@ -47,6 +48,7 @@ public class OptionSelector : MonoBehaviour
     public void Refresh(int id)
     {
         curId = id;
+        optionsCount = OptionNames.Length;
         OptionLabel.text = OptionNames[curId];
 
         // When not interactable both buttons stay off; the label still updates.

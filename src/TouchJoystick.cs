@@ -58,15 +58,16 @@ public class TouchJoystick : MonoBehaviour {
 						myCollider.size.x,							// width of collider
 						myCollider.size.y );						// height of collider
 		
+		// A touch pad reads its position from the same centre and half size as a joystick.
+		guiTouchOffset.x = rect.width * 0.5f;	// calculate utility variables for easy use
+		guiTouchOffset.y = rect.height * 0.5f;
+		
+		guiCenter.x = rect.x + guiTouchOffset.x;
+		guiCenter.y = rect.y + guiTouchOffset.y;
+		
 		if(this.touchPad){
 			touchZone = rect;
 		} else {
-			guiTouchOffset.x = rect.width * 0.5f;	// calculate utility variables for easy use
-			guiTouchOffset.y = rect.height * 0.5f;
-			
-			guiCenter.x = rect.x + guiTouchOffset.x;
-			guiCenter.y = rect.y + guiTouchOffset.y;
-			
 			touchZone = rect;
 		}
 		

@@ -20,7 +20,7 @@ public class TutorialDialog : UIDialog
     /// </summary>
     protected override void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (isShown && Input.GetKeyDown(KeyCode.Escape))
         {
             Hide(false);
         }
@@ -33,7 +33,8 @@ public class TutorialDialog : UIDialog
 
     public void OnContinueBtn()
     {
-        Hide(false);
+        // Once hidden, a press during the fade-out closes nothing more.
+        if (isShown) Hide(false);
     }
 
     public override void OnHide()

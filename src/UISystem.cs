@@ -49,6 +49,7 @@ public class UISystem : MonoBehaviour {
 	// MonoBehaviour
 	void Awake () {
 		instance = this;
+		lastSceneId = Application.loadedLevelName;
 	}
 
 	// Use this for initialization
@@ -158,7 +159,8 @@ public class UISystem : MonoBehaviour {
 	/// accepted.
 	/// </summary>
 	void OnScreenFadeOutComplete() {
-		curScreen.gameObject.SetActive(false);
+		// A switch to the screen already shown faded it in again, so it stays on.
+		if (curScreenId != nextScreenId) curScreen.gameObject.SetActive(false);
 		lastScreenId = curScreenId;
 		curScreenId = nextScreenId;
 		if (curScreenId >= 0) {
@@ -182,7 +184,7 @@ public class UISystem : MonoBehaviour {
 		if (sceneChangeInProgress) return;
 		nextSceneId = ns;
 		nextSceneStartingScreenId = -1;
-		// Null scene name reloads lastSceneId.
+		// Null scene name reloads lastSceneId, the scene this UISystem belongs to.
 		if (nextSceneId == null) {
 			nextSceneId = lastSceneId;
 		}

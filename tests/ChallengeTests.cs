@@ -34,7 +34,10 @@ public class ChallengeTests : GameTest
         Assert.Contains("screen 4 ChallengesIntro", intro);
         Assert.Contains("StatusLabel: You are signed-in", intro);
         Assert.Contains("SignInLabel: Sign-in", Do("click SignInBtn", "show"));
-        Assert.Contains("screen 5 ChallengesScreen", Do("click SkipBtn", "wait 1", "show"));
+        // Signed in after Skip: the answer's switch to the list keeps the list shown.
+        string skipped = Do("click SignInBtn", "click SkipBtn", "wait 1", "show");
+        Assert.Contains("screen 5 ChallengesScreen", skipped);
+        Assert.Contains("SignInLabel: Sign out", skipped);
     }
 
     [Fact]
@@ -42,13 +45,15 @@ public class ChallengeTests : GameTest
     {
         Do("click ChallengesBtn", "wait 1", "click SkipBtn", "wait 1");
         Assert.Contains("Play2 does not respond", Do("click Play2"));
-        string card = Do("click Challenge2", "wait 1", "show");
+        Vector3 slot = GameObject.Find("Challenge2").transform.position;
+        string card = Do("click Challenge2", "wait 1", "click Challenge2", "wait 1", "show");
         Assert.Contains("Play2", card);
         Assert.DoesNotContain("Challenge1", card);
         Assert.Contains("Challenge1 does not respond", Do("click Challenge1"));
         string list = Do("click BackBtn", "wait 1", "show");
         Assert.Contains("Challenge1", list);
         Assert.DoesNotContain("Play2", list);
+        Assert.Equal(slot, GameObject.Find("Challenge2").transform.position);
 
         string playing = Do("click Challenge2", "wait 1", "click Play2", "wait 2", "show");
         Assert.Contains("Scene C01", playing);

@@ -138,7 +138,8 @@ public class LevelTests : GameTest
     public void SecondArrowSwapsMidAnimationAndHomesOnTheAimTarget()
     {
         Enter("L00");
-        Do("click ChangeBtn", "wait 0.8");
+        // A tap on Shoot during the swap leaves it running.
+        Do("click ChangeBtn", "wait 0.8", "press ShootBtn", "release ShootBtn");
         Assert.True(GameObject.Find("ArrowInHand"));
         Do("wait 0.4");
         Assert.True(GameObject.Find("HomingArrowInHand"));

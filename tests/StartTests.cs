@@ -175,6 +175,8 @@ public class StartTests : GameTest
         GameManager first = GameManager.Instance;
         PlayLevel(0);
         Assert.True(first);
+        UISystem.Instance.SwitchToScene(null);
+        Assert.Contains("Scene L00, screen 0", Do("wait 2", "show"));
         Do("key Escape", "wait 1", "click QuitBtn", "wait 2");
 
         Assert.Contains("screen 3 MapScreen", Show());
