@@ -65,11 +65,7 @@ public class TouchJoystick : MonoBehaviour {
 		guiCenter.x = rect.x + guiTouchOffset.x;
 		guiCenter.y = rect.y + guiTouchOffset.y;
 		
-		if(this.touchPad){
-			touchZone = rect;
-		} else {
-			touchZone = rect;
-		}
+		touchZone = rect;
 		
 		ResetJoystick();
 	}
