@@ -126,7 +126,7 @@ public class Bow : Weapon
 		
 		switch(state)
 		{
-			case 0 /* STATE_IDLE */:
+			case STATE_IDLE:
 				if(triggerPulled)
 					TriggerPulled();
 			
@@ -134,16 +134,16 @@ public class Bow : Weapon
 					StartMovingTrigger();
 				break;
 			
-			case 1 /* STATE_DRAWING */:
-			case 2 /* STATE_HOLDING */:
-			case 3 /* STATE_RELEASING */:
-			case 4 /* STATE_CANCELING */:
-			case 7 /* STATE_CANCELING_MANUALLY */:
+			case STATE_DRAWING:
+			case STATE_HOLDING:
+			case STATE_RELEASING:
+			case STATE_CANCELING:
+			case STATE_CANCELING_MANUALLY:
 				playerController.SetZoom(zoomFactor,drawingProgress);
 			
 				// While releasing, alpha stays at the 0 set on shot so the crosshair does not
 				// reappear as the progress tween runs back down.
-				if(state != 3)
+				if(state != STATE_RELEASING)
 				{
 					crosshairColor.a = Mathf.Lerp(0.025f,0.95f,drawingProgress);
 				}
@@ -159,7 +159,7 @@ public class Bow : Weapon
 			
 			// Drag mode: drawingProgress follows the finger with smoothing instead of a tween, and
 			// fatigue builds over time.
-			case 20: /* STATE_DRAWING_MANUALLY */
+			case STATE_DRAWING_MANUALLY:
 			
 				drawingProgressLerp = Mathf.Lerp(drawingProgressLerp,targetDrawingProgress,Time.deltaTime * 5f);
 			
@@ -184,7 +184,7 @@ public class Bow : Weapon
 				
 				playerController.SetZoom(zoomFactor,drawingProgress);
 
-				if(state != 3)
+				if(state != STATE_RELEASING)
 				{
 					crosshairColor.a = Mathf.Lerp(0.025f,0.95f,drawingProgress);
 				}
@@ -199,8 +199,8 @@ public class Bow : Weapon
 				// Animation is scrubbed at speed 0 to follow the raw drag amount, not the
 				// fatigue-capped progress.
 				float s = Mathf.Clamp01(drawingProgressLerp);
-				myAnimation.Play("Draw",-1,Mathf.Clamp01(s));
-				bodyAnimation.Play("Draw",-1,Mathf.Clamp01(s));
+				myAnimation.Play("Draw",-1,s);
+				bodyAnimation.Play("Draw",-1,s);
 				break;
 		}
 	}
@@ -213,7 +213,7 @@ public class Bow : Weapon
 		{
 			// Checks against 0 rather than the -0.15 floor set by MoveTrigger; a drag dead zone
 			// must return to 0 or higher before a new draw starts.
-			if(readyToUse && state == 0 && targetDrawingProgress >= 0f)
+			if(readyToUse && state == STATE_IDLE && targetDrawingProgress >= 0f)
 			{
 				state = STATE_DRAWING_MANUALLY;
 				readyToUse = false;
@@ -238,7 +238,7 @@ public class Bow : Weapon
 					myTrajectory.StartTrajectory(projectileDummy);
 			}
 		}
-		else if(state == 0)
+		else if(state == STATE_IDLE)
 		{
 			Player.Instance.NoMoreAmmoShot(1);
 			state = STATE_DRAWING_NO_AMMO;
@@ -263,12 +263,12 @@ public class Bow : Weapon
 			// the method recurses once to run the cancel branch.
 			if(curProjectilePrefab == projectile2Prefab && myTrajectory.AimTarget == null)
 			{
-				state = 4;
+				state = STATE_CANCELING;
 				StopMovingTrigger();
 				return;
 			}
 			
-			state = 3;
+			state = STATE_RELEASING;
 			myAnimation.SetInteger("State",state);
 			myAnimation.speed = dexterity;
 			bodyAnimation.SetInteger("State",state);
@@ -292,12 +292,12 @@ public class Bow : Weapon
 		}
 		else if(state == STATE_DRAWING_NO_AMMO)
 		{
-			state = 0;
+			state = STATE_IDLE;
 			Player.Instance.NoMoreAmmoShot(-1);
 		}
 		else if(state != STATE_CANCELING_MANUALLY && state != STATE_REACHING_FOR_NEW_PROJECTILE && state != STATE_PUTTING_NEW_PROJECTILE)
 		{
-			state = 4;
+			state = STATE_CANCELING;
 			readyToUse = true;
 			
 			myAnimation.SetInteger("State",state);
@@ -327,9 +327,9 @@ public class Bow : Weapon
 		
 		if(Player.Instance.RoundAmmoLeft > 0 || Player.Instance.AmmoIncoming > 0)
 		{
-			if(readyToUse && state == 0)
+			if(readyToUse && state == STATE_IDLE)
 			{
-				state = 1;
+				state = STATE_DRAWING;
 				myAnimation.SetInteger("State",state);
 				myAnimation.speed = statDrawSpeed * strength;
 				
@@ -355,7 +355,7 @@ public class Bow : Weapon
 					myTrajectory.StartTrajectory(projectileDummy);
 			}
 		}
-		else if(state == 0)
+		else if(state == STATE_IDLE)
 		{
 			Player.Instance.NoMoreAmmoShot(1);
 			state = STATE_DRAWING_NO_AMMO;
@@ -367,7 +367,7 @@ public class Bow : Weapon
 		base.TriggerReleased();
 		
 		// A tap released before 15% progress cancels rather than fires.
-		if((state == 1 && drawingProgress > 0.15f) || state == 2)
+		if((state == STATE_DRAWING && drawingProgress > 0.15f) || state == STATE_HOLDING)
 		{
 			if(curProjectilePrefab == projectile2Prefab && myTrajectory.AimTarget == null)
 			{
@@ -375,7 +375,7 @@ public class Bow : Weapon
 				return;
 			}
 
-			state = 3;
+			state = STATE_RELEASING;
 			myAnimation.SetInteger("State",state);
 			myAnimation.speed = dexterity;
 			bodyAnimation.SetInteger("State",state);
@@ -398,12 +398,12 @@ public class Bow : Weapon
 		}
 		else if(state == STATE_DRAWING_NO_AMMO)
 		{
-			state = 0;
+			state = STATE_IDLE;
 			Player.Instance.NoMoreAmmoShot(-1);
 		}
 		else if(state != STATE_CANCELING_MANUALLY && state != STATE_REACHING_FOR_NEW_PROJECTILE && state != STATE_PUTTING_NEW_PROJECTILE)
 		{
-			state = 4;
+			state = STATE_CANCELING;
 			readyToUse = true;
 			
 			myAnimation.SetInteger("State",state);
@@ -479,10 +479,10 @@ public class Bow : Weapon
 			targetDrawingProgress = 0f;
 			
 			state = STATE_CANCELING_MANUALLY;
-			myAnimation.SetInteger("State",0);
+			myAnimation.SetInteger("State",STATE_IDLE);
 			// Animator goes back to idle at slow speed, so the bow eases down instead of snapping.
 			myAnimation.speed = 0.15f;
-			bodyAnimation.SetInteger("State",0);
+			bodyAnimation.SetInteger("State",STATE_IDLE);
 			bodyAnimation.speed  = 0.15f;  
 			
 			StopAllCoroutines();
@@ -512,40 +512,40 @@ public class Bow : Weapon
 		
 		switch(state)
 		{
-			case 1 /* STATE_DRAWING */:
-				state = 2;
+			case STATE_DRAWING:
+				state = STATE_HOLDING;
 				StartCoroutine(StateTimer(statHoldTime));
 				break;
 			
-			case 2 /* STATE_HOLDING */:
+			case STATE_HOLDING:
 				// Holding past statHoldTime stays in HOLDING and tweens progress down to
 				// statFatigueReleasePercent, so a long hold weakens the shot.
-				state = 2 /* STATE_HOLDING */;
+				state = STATE_HOLDING;
 				
 				drawingTweener = DOTween.To(()=>drawingProgress, x=> drawingProgress = x, statFatigueReleasePercent, statFatigueReleaseTime);
 				drawingTweener.SetEase(Ease.InOutCubic);
 				
 				break;
 			
-			case 3 /* STATE_RELEASING */:
-				state = 0;
+			case STATE_RELEASING:
+				state = STATE_IDLE;
 				readyToUse = true;
 				break;
 			
-			case 4 /* STATE_CANCELING */:
-				state = 0;
+			case STATE_CANCELING:
+				state = STATE_IDLE;
 				readyToUse = true;
 				break;
 			
-			case 7 /* STATE_CANCELING_MANUALLY */:
-				state = 0;
+			case STATE_CANCELING_MANUALLY:
+				state = STATE_IDLE;
 				readyToUse = true;
 				break;
 			
-			case 5 /* STATE_REACHING_FOR_NEW_PROJECTILE */:
+			case STATE_REACHING_FOR_NEW_PROJECTILE:
 				// The arrow type switches at the midpoint of the swap animation; stats and
 				// crosshair sizes are recomputed just as StartRound does.
-				state = 6;
+				state = STATE_PUTTING_NEW_PROJECTILE;
 				myAnimation.SetInteger("State",state);
 				bodyAnimation.SetInteger("State",state);
 				StartCoroutine(StateTimer(1f));
@@ -578,8 +578,8 @@ public class Bow : Weapon
 				
 				break;
 			
-			case 6 /* STATE_PUTTING_NEW_PROJECTILE */:				
-				state = 0;
+			case STATE_PUTTING_NEW_PROJECTILE:				
+				state = STATE_IDLE;
 				readyToUse = true;
 				myAnimation.SetInteger("State",state);
 				bodyAnimation.SetInteger("State",state);
