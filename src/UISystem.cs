@@ -84,32 +84,31 @@ public class UISystem : MonoBehaviour {
 		}
 		else // instant
 		{
-			var s = screens[nextScreenId];
-			var sn = s.GetComponent<UIScreen>(); 
+			var nextScreen = screens[nextScreenId];
+			var nextUIScreen = nextScreen.GetComponent<UIScreen>(); 
 			if (curScreen) {
-				var sc = curScreen.GetComponent<UIScreen>();
-				sc.Hide(instant: true, nextScreen: sn);
+				var curUIScreen = curScreen.GetComponent<UIScreen>();
+				curUIScreen.Hide(instant: true, nextScreen: nextUIScreen);
 				curScreen.alpha = 0;
 				curScreen.gameObject.SetActive(false);
 			}
 			lastScreenId = curScreenId;
 			curScreenId = nextScreenId;
 			if (curScreenId >= 0) {
-				curScreen = s;
-				var cscn = sn;
+				curScreen = nextScreen;
 				curScreen.alpha = 1;
 				curScreen.gameObject.SetActive(true);
-				cscn.Refresh();
-				cscn.Show(instant: true);
+				nextUIScreen.Refresh();
+				nextUIScreen.Show(instant: true);
 
 				// Background
 				if (Background1 != null) {
 					// Background is faded in only when it was off before, or when there was no
 					// previous screen.
-					if ((lastScreenId >= 0 && cscn.usesBacgkround && !screens[lastScreenId].GetComponent<UIScreen>().usesBacgkround) || (lastScreenId < 0 && cscn.usesBacgkround)) {
+					if ((lastScreenId >= 0 && nextUIScreen.usesBacgkround && !screens[lastScreenId].GetComponent<UIScreen>().usesBacgkround) || (lastScreenId < 0 && nextUIScreen.usesBacgkround)) {
 						Background1.DOFade(1, 0.25f).SetEase(Ease.OutCubic);
 					}
-					else if ((lastScreenId >= 0 && !cscn.usesBacgkround && screens[lastScreenId].GetComponent<UIScreen>().usesBacgkround) || (lastScreenId < 0 && !cscn.usesBacgkround)) {
+					else if ((lastScreenId >= 0 && !nextUIScreen.usesBacgkround && screens[lastScreenId].GetComponent<UIScreen>().usesBacgkround) || (lastScreenId < 0 && !nextUIScreen.usesBacgkround)) {
 						Background1.DOFade(0, 0.25f).SetEase(Ease.OutCubic);
 					}
 				}
@@ -129,26 +128,26 @@ public class UISystem : MonoBehaviour {
 		}
 
 		// Needs a current screen; the first switch after a scene load is instant, so one exists.
-		var csc = curScreen.GetComponent<UIScreen>();
-		var ns = screens[nextScreenId];
-		var nsn = ns.GetComponent<UIScreen>();
-		csc.Hide(nextScreen: nsn);
+		var curUIScreen = curScreen.GetComponent<UIScreen>();
+		var nextScreen = screens[nextScreenId];
+		var nextUIScreen = nextScreen.GetComponent<UIScreen>();
+		curUIScreen.Hide(nextScreen: nextUIScreen);
 
 		// Unscaled tweens so screens still fade while timeScale is 0; the id lets OnDestroy kill
 		// them.
 		DOTween.To(()=>curScreen.alpha, x=>curScreen.alpha = x, 0, 0.15f).SetEase(Ease.OutCubic).SetUpdate(true).OnComplete(OnScreenFadeOutComplete).SetId("UISYSTEM");
-		if (Background1 != null && csc.usesBacgkround && !screens[nextScreenId].GetComponent<UIScreen>().usesBacgkround) {
+		if (Background1 != null && curUIScreen.usesBacgkround && !nextUIScreen.usesBacgkround) {
 			if (Background0 != null) Background0.gameObject.SetActive(true);
 			Background1.DOFade(0, 0.15f).SetEase(Ease.OutCubic).SetUpdate(true);
 		}
 
 		// The new screen fades in alongside the old one fading out.
-		ns.alpha = 0;
-		ns.gameObject.SetActive(true);
-		nsn.Refresh();
-		nsn.Show();
-		DOTween.To(()=>ns.alpha, x=>ns.alpha = x, 1, 0.25f).SetEase(Ease.InCubic).SetUpdate(true);
-		if (Background1 != null && nsn.usesBacgkround && !csc.usesBacgkround) {
+		nextScreen.alpha = 0;
+		nextScreen.gameObject.SetActive(true);
+		nextUIScreen.Refresh();
+		nextUIScreen.Show();
+		DOTween.To(()=>nextScreen.alpha, x=>nextScreen.alpha = x, 1, 0.25f).SetEase(Ease.InCubic).SetUpdate(true);
+		if (Background1 != null && nextUIScreen.usesBacgkround && !curUIScreen.usesBacgkround) {
 			Background1.gameObject.SetActive(true);
 			Background1.DOFade(1, 0.25f).SetEase(Ease.OutCubic).SetUpdate(true);
 		}
@@ -179,10 +178,10 @@ public class UISystem : MonoBehaviour {
 	#endregion
 
 	#region Scene
-	public void SwitchToScene(string ns, bool instant = false)
+	public void SwitchToScene(string sceneId, bool instant = false)
 	{
 		if (sceneChangeInProgress) return;
-		nextSceneId = ns;
+		nextSceneId = sceneId;
 		nextSceneStartingScreenId = -1;
 		// Null scene name reloads lastSceneId, the scene this UISystem belongs to.
 		if (nextSceneId == null) {
@@ -191,9 +190,9 @@ public class UISystem : MonoBehaviour {
 		SceneFadeOut(instant);
 	}
 
-	public void SwitchToScene(string ns, int screenId, bool instant = false) {
+	public void SwitchToScene(string sceneId, int screenId, bool instant = false) {
 		if (sceneChangeInProgress) return;
-		nextSceneId = ns;
+		nextSceneId = sceneId;
 		nextSceneStartingScreenId = screenId;
 		if (nextSceneId == null) {
 			nextSceneId = lastSceneId;
