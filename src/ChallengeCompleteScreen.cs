@@ -22,16 +22,14 @@ public class ChallengeCompleteScreen : UIScreen
         DOTween.To(() => Time.timeScale, x => Time.timeScale = x, 0, 0.25f).
             SetEase(Ease.OutCubic).SetUpdate(true).SetDelay(0.25f).SetId("FREEZE");
 
-        // The label names swap: the hits label gets RoundKills and the score label and leaderboard
-        // get RoundScore.
-        int score = Player.Instance.RoundKills;
-        TargetHitsLabel.text = "Hits: <color=orange>" + score + "</color>";
+        int kills = Player.Instance.RoundKills;
+        TargetHitsLabel.text = "Hits: <color=orange>" + kills + "</color>";
 
-        int kills = Player.Instance.RoundScore;
-        ScoreLabel.text = "<color=orange>" + kills + "</color>";
+        int score = Player.Instance.RoundScore;
+        ScoreLabel.text = "<color=orange>" + score + "</color>";
 
         // The score is posted on every Refresh, whether or not the player is signed in.
-        GooglePlayServicesWrapper.Instance.PostToLeaderboard(kills,
+        GooglePlayServicesWrapper.Instance.PostToLeaderboard(score,
             GooglePlayServicesWrapper.Instance.leaderboardId);
 
         if (GooglePlayServicesWrapper.Instance.Authenticated)
