@@ -82,16 +82,16 @@ public class AreaUI : MonoBehaviour
     {
         // Auto-unlocks the area's first level the first time the total stars reach the threshold,
         // saves, and arms the delayed celebration instead of enabling at once.
-        if (Player.Instance.GetTotalStars() >= starsToUnlock && Player.Instance.Locations[id*10] == 0)
+        if (Player.Instance.GetTotalStars() >= starsToUnlock && Player.Instance.Locations[id * Player.LEVELS_PER_AREA] == 0)
         {
-            Player.Instance.UnlockLevel(id * 10);
+            Player.Instance.UnlockLevel(id * Player.LEVELS_PER_AREA);
             GameManager.Instance.SaveGame();
             celebrationDelay = 1f;
         }
 
         // Order matters: a locked area stays disabled; an armed celebrationDelay (zero or more)
         // shows it locked first and enables after the wait; a negative delay enables directly.
-        if (Player.Instance.Locations[id * 10] == 0)
+        if (Player.Instance.Locations[id * Player.LEVELS_PER_AREA] == 0)
         {
             Disable();
         }
@@ -198,9 +198,9 @@ public class AreaUI : MonoBehaviour
 
         if (isVisible)
         {
-            Color bgColor2 = Color.black;
-            bgColor2.a = 0.64f;
-            Background.color = bgColor2;
+            Color bgColor = Color.black;
+            bgColor.a = 0.64f;
+            Background.color = bgColor;
         }
     }
 
@@ -218,9 +218,9 @@ public class AreaUI : MonoBehaviour
         if (isVisible)
         {
             //! Animate the fadding in
-            Color bgColor2 = Color.black;
-            bgColor2.a = 0.25f;
-            Background.color = bgColor2;
+            Color bgColor = Color.black;
+            bgColor.a = 0.25f;
+            Background.color = bgColor;
             Background.DOFade(0.65f, 1).SetEase(Ease.OutCubic);
        
             Image.DOFade(1, 1).SetEase(Ease.OutCubic);
@@ -260,9 +260,9 @@ public class AreaUI : MonoBehaviour
 
         if (isVisible)
         {
-            Color bgColor2 = Color.black;
-            bgColor2.a = 0.25f;
-            Background.color = bgColor2;
+            Color bgColor = Color.black;
+            bgColor.a = 0.25f;
+            Background.color = bgColor;
         }
     }
 
@@ -275,9 +275,9 @@ public class AreaUI : MonoBehaviour
         float delay = 0f;
         for (int i = 1; i <= id; i++)
         {
-            if (Player.Instance.Locations[i * 10] == 0)
+            if (Player.Instance.Locations[i * Player.LEVELS_PER_AREA] == 0)
             {
-                Player.Instance.UnlockLevel(i * 10);
+                Player.Instance.UnlockLevel(i * Player.LEVELS_PER_AREA);
                 // Indexes areas by area number, so the group's array must be ordered by id.
                 myAreasGroup.areas[i].celebrationDelay = delay;
                 delay += 0.15f;

@@ -183,9 +183,9 @@ public class ChallengesAreaUI : MonoBehaviour
   
         if (isVisible)
         {
-            Color bgColor2 = Color.black;
-            bgColor2.a = 0.65f;
-            Background.color = bgColor2;
+            Color bgColor = Color.black;
+            bgColor.a = 0.65f;
+            Background.color = bgColor;
         }
     }
 

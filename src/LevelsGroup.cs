@@ -52,7 +52,7 @@ public class LevelsGroup : MonoBehaviour
         {
             // Level id is areaId*10 plus index, so at most ten buttons fit one area without
             // reaching the next.
-            levels[i].Refresh(areaId * 10 + i);
+            levels[i].Refresh(areaId * Player.LEVELS_PER_AREA + i);
         }
     }
 }

@@ -61,7 +61,7 @@ public class RoundCompleteScreen : UIScreen {
 	public void OnContinueBtn() {
 		// The last unlocked level, or every tenth level (9, 19, ...), goes back to the main menu
 		// on screen 3 instead of loading the next level.
-		if (Player.Instance.LevelNumber == Player.Instance.HighestLevelNumber || Player.Instance.LevelNumber % 10 == 9) {
+		if (Player.Instance.LevelNumber == Player.Instance.HighestLevelNumber || Player.Instance.LevelNumber % Player.LEVELS_PER_AREA == Player.LEVELS_PER_AREA - 1) {
 			UISystem.Instance.SwitchToScene("MainMenu", 3);
 			Time.timeScale = 1;
 		}

@@ -58,7 +58,7 @@ public class RoundFailedScreen : UIScreen {
 
 	public void OnSkipBtn() {
 		// Same rule as Continue: last unlocked level or each tenth level returns to the main menu.
-		if (Player.Instance.LevelNumber == Player.Instance.HighestLevelNumber || Player.Instance.LevelNumber % 10 == 9) {
+		if (Player.Instance.LevelNumber == Player.Instance.HighestLevelNumber || Player.Instance.LevelNumber % Player.LEVELS_PER_AREA == Player.LEVELS_PER_AREA - 1) {
 			UISystem.Instance.SwitchToScene("MainMenu", 3);
 			Time.timeScale = 1;
 		}
