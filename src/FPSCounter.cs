@@ -38,7 +38,7 @@ public class FPSCounter : MonoBehaviour
 		{
 			// Reports the mean of per-frame rates scaled by timeScale. timeleft starts at zero, so
 			// the first value appears on the first frame.
-			fps = frames != 0 ? (float)accum/frames : 0;
+			fps = frames != 0 ? accum/frames : 0;
 
 			timeleft = updateInterval;
 			accum = 0;

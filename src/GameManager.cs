@@ -209,7 +209,7 @@ public class GameManager : MonoBehaviour {
 		// The star result is taken before saving so the save includes it.
 		int starCount = Player.Instance.CompleteLevel();
 		SaveGame();
-		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Complete, "Level", Application.loadedLevelName.ToString(), starCount);
+		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Complete, "Level", Application.loadedLevelName, starCount);
 		UISystem.Instance.BroadcastMessage("LevelCompleted", SendMessageOptions.DontRequireReceiver);
 	}
 	
@@ -223,7 +223,7 @@ public class GameManager : MonoBehaviour {
 		yield return new WaitForSeconds(time);
 		
 		isGameInProgress = false;
-		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Fail, "Level", Application.loadedLevelName.ToString());
+		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Fail, "Level", Application.loadedLevelName);
 		UISystem.Instance.BroadcastMessage("LevelFailed", SendMessageOptions.DontRequireReceiver);
 	}
 	
@@ -232,7 +232,7 @@ public class GameManager : MonoBehaviour {
 		isGameInProgress = false;
 		Player.Instance.SkipLevel();
 		SaveGame();
-		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Undefined, "Level", Application.loadedLevelName.ToString());
+		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Undefined, "Level", Application.loadedLevelName);
 	}
 	
 	public void QuitLevel(int id)
@@ -282,7 +282,7 @@ public class GameManager : MonoBehaviour {
 		yield return new WaitForSeconds(time);
 		
 		isGameInProgress = false;
-		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Fail, "Challenge", Application.loadedLevelName.ToString(), Player.Instance.RoundScore);
+		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Fail, "Challenge", Application.loadedLevelName, Player.Instance.RoundScore);
 		UISystem.Instance.BroadcastMessage("ChallengeFailed", SendMessageOptions.DontRequireReceiver);
 	}
 	

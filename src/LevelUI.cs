@@ -38,7 +38,7 @@ public class LevelUI : MonoBehaviour
         //! Stars if level is completed
         int starCount = Player.Instance.GetStars(levelId);
 
-        string sr = string.Empty;
+        string starsText = string.Empty;
 
         // Always three stars, the first starCount orange and the rest grey; a count above three
         // still shows three.
@@ -46,15 +46,15 @@ public class LevelUI : MonoBehaviour
         {
             if (i < starCount)
             {
-                sr += "<color=orange>\uF005</color>";
+                starsText += "<color=orange>\uF005</color>";
             }
             else
             {
-                sr += "<color=grey>\uF005</color>";
+                starsText += "<color=grey>\uF005</color>";
             }
         }
 
-        StarsCounter.text = sr;
+        StarsCounter.text = starsText;
 
         if (Player.Instance.Locations[levelId] == 0)
         {

@@ -19,8 +19,7 @@ public class OptionsScreen : UIScreen
     {
         base.Start();
       
-        string[] qualities = QualitySettings.names;
-        QualitySelector.OptionNames = qualities;
+        QualitySelector.OptionNames = QualitySettings.names;
         QualitySelector.Refresh(Player.Instance.Quality);
         
         // Without a gyroscope the control mode is fixed at 0 and the selector is disabled.

@@ -76,7 +76,7 @@ public class PumpkinChallenge : Enemy
         Keyframe[] keyframesY2 = new Keyframe[16];
         Keyframe[] keyframesZ = new Keyframe[16];
 
-        float randDegreesTimes360;
+        float randDegrees;
         int i = 0, pos = 0;
         float frame1 = 0.0f, frame2 = 0.0f;
         float frame3 = 0.0f;
@@ -92,19 +92,19 @@ public class PumpkinChallenge : Enemy
 
             // The int overload of Random.Range is used here, so the result is a whole number from
             // 180 to 359 degrees.
-            randDegreesTimes360 = Random.Range(180, 360);
+            randDegrees = Random.Range(180, 360);
             keyframesX[pos] = new Keyframe(frame1, 0.0f);
-            keyframesX[pos+1] = new Keyframe(frame2, randDegreesTimes360);
+            keyframesX[pos+1] = new Keyframe(frame2, randDegrees);
             keyframesX[pos+2] = new Keyframe(frame3, 0.0f);
 
-            randDegreesTimes360 = Random.Range(180, 360);
+            randDegrees = Random.Range(180, 360);
             keyframesY2[pos] = new Keyframe(frame1, 0.0f);
-            keyframesY2[pos+1] = new Keyframe(frame2, randDegreesTimes360);
+            keyframesY2[pos+1] = new Keyframe(frame2, randDegrees);
             keyframesY2[pos+2] = new Keyframe(frame3, 0.0f);
 
-            randDegreesTimes360 = Random.Range(180, 360);
+            randDegrees = Random.Range(180, 360);
             keyframesZ[pos] = new Keyframe(frame1, 0.0f);
-            keyframesZ[pos+1] = new Keyframe(frame2, randDegreesTimes360);
+            keyframesZ[pos+1] = new Keyframe(frame2, randDegrees);
             keyframesZ[pos+2] = new Keyframe(frame3, 0.0f);
         }
 

@@ -46,7 +46,7 @@ public class UIStars : MonoBehaviour
             }
             else
             {
-                star = (UISprite)Object.Instantiate(starPrefab);
+                star = Object.Instantiate(starPrefab);
             }
 
             star.transform.parent = myTransform;
