@@ -22,15 +22,19 @@ public class TargetTests : GameTest
 
     static Vector3 At(string collider) { return GameObject.Find(collider).transform.position; }
 
-    /// <summary>A copy of the target far off keeps the level from being won meanwhile.</summary>
-    static void KeepRoundGoing<T>() where T : Enemy { Object.Instantiate(Object.FindObjectOfType<T>(), new Vector3(0, 500, 0), Quaternion.identity); }
+    /// <summary>A copy of the target far off keeps the level from being won meanwhile; returns the original.</summary>
+    static T KeepRoundGoing<T>() where T : Enemy
+    {
+        T target = Object.FindObjectOfType<T>();
+        Object.Instantiate(target, new Vector3(0, 500, 0), Quaternion.identity);
+        return target;
+    }
 
     [Fact]
     public void BullseyeScoresByZoneAndHomingArrowsAlwaysScoreHigh()
     {
         Enter("L00");
-        KeepRoundGoing<Bullseye>();
-        Bullseye bullseye = Object.FindObjectsOfType<Bullseye>().First(b => b.transform.position.y < 100);
+        Bullseye bullseye = KeepRoundGoing<Bullseye>();
         Fire(new Vector3(0.45f, -0.5f, 15));
         Assert.True(bullseye.isShotDown);
         Assert.Equal(100, Player.Instance.RoundScore);
@@ -71,8 +75,7 @@ public class TargetTests : GameTest
     public void DummyTakesTwoBodyHitsOrOneToTheHeadOrHeart()
     {
         Enter("L01");
-        KeepRoundGoing<Dummy>();
-        Dummy dummy = Object.FindObjectsOfType<Dummy>().First(d => d.transform.position.y < 100);
+        Dummy dummy = KeepRoundGoing<Dummy>();
         Fire(new Vector3(-0.2f, -0.6f, 12));
         Assert.False(dummy.isShotDown);
         Assert.Equal(4, Player.Instance.RoundAmmoLeft);
@@ -133,8 +136,7 @@ public class TargetTests : GameTest
     public void PumpkinBurstsIntoPiecesAndARenewableOneComesBack()
     {
         Enter("L03");
-        KeepRoundGoing<Pumpkin>();
-        Pumpkin pumpkin = Object.FindObjectsOfType<Pumpkin>().First(p => p.transform.position.y < 100);
+        Pumpkin pumpkin = KeepRoundGoing<Pumpkin>();
         EngineHost.Run(0.1f);
         Fire(At("PumpkinBody") + new Vector3(0, 0, -0.4f));
         Assert.Equal(100, Player.Instance.RoundScore);
@@ -159,8 +161,7 @@ public class TargetTests : GameTest
     public void ShieldCountsOnlyItsBodyAndTheHeartScoresMost()
     {
         Enter("L04");
-        KeepRoundGoing<Shield>();
-        Shield shield = Object.FindObjectsOfType<Shield>().First(s => s.transform.position.y < 100);
+        Shield shield = KeepRoundGoing<Shield>();
         Fire(new Vector3(0, -1.5f, 12));
         Assert.False(shield.isShotDown);
         Assert.Equal(0, Player.Instance.RoundScore);
